@@ -1,0 +1,440 @@
+using System;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using drarira.manager;
+using ugi.file;
+using drarira.game_object.image;
+
+namespace drarira.graphics{
+/**********************************************************************
+*
+*	Sprite3D
+*
+**********************************************************************/
+	public class Sprite3D
+	{
+		public const int LEFT = 0;
+		public const int CENTER = 1;
+		public const int RIGHT = 2;
+
+		private static SpriteBatch spriteBatch;
+		private static Effect effect;
+		private static EffectParameter viewportSizePram;
+		private static EffectParameter texSizeParam;
+		private static EffectParameter transParam;
+		private static Effect pointSpritesEffect;
+		private static EffectParameter pointSpritesTexParam;
+		private static EffectParameter pointSpritesColorParam;
+		private static VertexDeclaration pointSpritespriteVertexDecl;
+		/// <summary>
+		/// There are 25 batches, each a texture and a colour; listCnt[i] is the number of filled
+		/// vertices in batch i.
+		/// </summary>
+		private static VertexPositionSizeColor[][] pointSpritespriteList = new VertexPositionSizeColor[25][];
+		private static Texture2D[] pointSpritespriteTexList = new Texture2D[25];
+		private static Color[] pointSpritespriteColorList = new Color[25];
+		private static int[] listCnt = new int[25];
+
+		private static Matrix matProj, matView;
+		private static float originX, originY, originW, originH;
+		private static float pixelX, pixelY;
+		
+		/**********************************************************
+		*	初期化
+		**********************************************************/
+		public static void init(){
+			spriteBatch = new SpriteBatch(GameManager.graphicsDevice);
+			effect = GameManager.masterContent.Load<Effect>("SpriteBatchEffect");
+			viewportSizePram = effect.Parameters["ViewportSize"];
+			texSizeParam = effect.Parameters["TextureSize"];
+			transParam = effect.Parameters["MatrixTransform"];
+
+			matView = Matrix.CreateLookAt(
+				new Vector3(0.0f, 0.0f, 10.0f),
+				Vector3.Zero,
+				Vector3.Up);
+
+			// screenWidth / screenHeight is an integer division if both are ints, so for example
+			// 640/480 gives an aspect of 1, not 1.33.
+			matProj = Matrix.CreatePerspectiveFieldOfView(
+				MathHelper.ToRadians(45.0f),
+				GameManager.screenWidth / GameManager.screenHeight,
+				1.0f, 10.0f);
+
+			// Unprojecting the screen corners onto the far plane gives the world rectangle that
+			// the screen covers, so pixel coordinates can be mapped into point-sprite space.
+			Vector3 v0 = GameManager.graphicsDevice.Viewport.Unproject(
+				new Vector3(0, 0, 1), matProj, matView, Matrix.Identity);
+			Vector3 v1 = GameManager.graphicsDevice.Viewport.Unproject(
+				new Vector3(GameManager.screenWidth, GameManager.screenHeight, 1),
+				matProj, matView, Matrix.Identity);
+			
+			originX = v0.X;
+			// Y is negated here and again in drawPointSprite, so screen Y, which grows downward,
+			// maps onto world Y, which grows upward.
+			originY = -v0.Y;
+			originW = v1.X - originX;
+			originH = -originY - v1.Y;
+
+			// This is the world size of one pixel; drawPointSprite computes origin + x * pixelX.
+			pixelX = originW / GameManager.screenWidth;
+			pixelY = originH / GameManager.screenHeight;
+
+			// シェーダー読込み
+			pointSpritesEffect = GameManager.masterContent.Load<Effect>("PointSprites");
+			pointSpritesTexParam = pointSpritesEffect.Parameters["SpriteTexture"];
+			pointSpritesColorParam = pointSpritesEffect.Parameters["color"];
+			pointSpritesEffect.Parameters["WVPMatrix"].SetValue(Matrix.Identity * matView * matProj);
+
+			//頂点定義　ポイントスプライト用
+			pointSpritespriteVertexDecl = new VertexDeclaration(GameManager.graphicsDevice,
+					VertexPositionSizeColor.VertexElements);
+			
+			for(int i=0;i<pointSpritespriteList.Length;i++){
+				// Each batch can hold 25000 vertices; drawPointSprite does no bounds check, so
+				// more points than this in one frame in a single batch will throw.
+				pointSpritespriteList[i] = new VertexPositionSizeColor[2500 * 10];
+			}
+		}
+
+		/**********************************************************
+		*	Beginメソッド
+		**********************************************************/
+		public static void begin(bool alpha){
+			if(alpha){
+				spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
+			}else{
+				spriteBatch.Begin(SpriteBlendMode.None,SpriteSortMode.Deferred, SaveStateMode.None);
+			}
+			
+			viewportSizePram.SetValue(
+				new Vector2(GameManager.screenWidth, GameManager.screenHeight));
+			// The effect pass is started after spriteBatch.Begin, and end() closes it only after
+			// spriteBatch.End, so that the shader stays bound while the deferred batch is flushed.
+			effect.Begin();
+			effect.CurrentTechnique.Passes[0].Begin();
+		}
+
+		public static void end(){
+			spriteBatch.End();
+			effect.CurrentTechnique.Passes[0].End();
+			effect.End();
+			// Depth, blending and alpha test are reset because SaveStateMode.None leaves the
+			// SpriteBatch states on the device.
+			GameManager.graphicsDevice.RenderState.DepthBufferEnable = true;
+			GameManager.graphicsDevice.RenderState.AlphaBlendEnable = false;
+			GameManager.graphicsDevice.RenderState.AlphaTestEnable = false;
+		}
+
+		/**********************************************************
+		*	ピクセル単位の描画メソッド
+		**********************************************************/
+		public static void drawImage(Texture2D tex, float x, float y,
+			float sx, float sy, float sw, float sh,
+			byte r, byte g, byte b, byte a,
+			float rotX, float rotY, float rotZ, float scaleX, float scaleY){
+
+			texSizeParam.SetValue(new Vector2(tex.Width, tex.Height));
+			effect.CommitChanges();
+			// The origin is the centre of the source rect, so x, y give the centre of the sprite,
+			// and rotation and scale pivot on that point.
+			spriteBatch.Draw(tex, new Vector2(x, y),
+				new Rectangle((int)sx, (int)sy, (int)sw, (int)sh), new Color(r, g, b, a),
+				rotZ,
+				new Vector2(sw/2, sh/2),
+				new Vector2(scaleX, scaleY), SpriteEffects.None, 0.0f);
+		}
+
+		/**********************************************************
+		*	文字列描画
+		**********************************************************/
+		public static void drawString(String msg, float x, float y,
+				byte r, byte g, byte b, byte a, float scale, int anchor){
+			//	ピクセル計算
+			float fontWidth = GameImageSourceMap.master.get( "font_A" ).width * scale;
+			float stringWidth = fontWidth * msg.Length;
+			
+			for(int i=0;i<msg.Length;i++){
+				if(msg[i] != ' '){
+					// Each character is looked up by the key "font_" plus the character; spaces
+					// only move the cursor forward.
+					GameImageSource src = GameImageSourceMap.master.get( "font_" + msg[i] );
+					
+					float fAnchor = 0;
+					if(anchor == LEFT){
+						fAnchor = x + fontWidth / 2 + fontWidth * i;
+					}else if(anchor == CENTER){
+						// For a 3-character string with glyph width 10 and x 100, CENTER gives
+						// glyph centres at 90, 100 and 110.
+						fAnchor = x - stringWidth / 2 + fontWidth / 2 + fontWidth * i;
+					}else if(anchor == RIGHT){
+						fAnchor = x - stringWidth + fontWidth / 2 + fontWidth * i;
+					}
+					
+					drawImage(src.image, fAnchor, y,
+						src.srcRect.Value.X, src.srcRect.Value.Y,
+						src.srcRect.Value.Width, src.srcRect.Value.Height,
+						r, g, b, a,
+						0,0,0,scale, scale);
+				}
+			}
+		}
+		
+		//	文字列描画(オーバーライド)
+		public static void drawString(String msg, float x, float y, int anchor){
+			drawString(msg, x, y, 255, 255, 255, 255, 1.0f, anchor);
+		}
+		
+		//	桁揃えで整数描画
+		public static void drawFixNumber(long num, int size,
+				float x, float y, int anchor){
+			// For example size 8 and num 1234 gives "00001234"; a value with more digits than size
+			// is not cut.
+			drawString(string.Format( "{0:D" + size + "}", num ), x, y, anchor);
+		}
+
+		/**********************************************************
+		*	PointSprite
+		**********************************************************/
+
+		public static void beginPointSprite() {
+			for (int i = 0; i < listCnt.Length; i++) {
+				listCnt[i] = 0;
+			}
+			GameManager.graphicsDevice.RenderState.PointSpriteEnable = true;
+			GameManager.graphicsDevice.RenderState.AlphaBlendEnable = true;
+			GameManager.graphicsDevice.RenderState.SourceBlend = Blend.SourceAlpha;
+			GameManager.graphicsDevice.RenderState.DestinationBlend = Blend.One;
+			GameManager.graphicsDevice.RenderState.DepthBufferWriteEnable = false;
+			GameManager.graphicsDevice.VertexDeclaration = pointSpritespriteVertexDecl;
+			
+			pointSpritesEffect.Begin();
+			pointSpritesEffect.CurrentTechnique.Passes[0].Begin();
+		}
+
+		public static void endPointSprite() {
+			for (int i = 0; i < listCnt.Length; i++) {
+				// Batches fill from index 0 with no gaps, so the first empty batch marks the end
+				// of the used ones.
+				if (listCnt[i] <= 0) {
+					break;
+				}
+
+				// Alpha is always sent as 0 here; the colour is set once for each batch, not for
+				// each vertex.
+				pointSpritesColorParam.SetValue(
+						new Vector4(
+						(float)((float)pointSpritespriteColorList[i].R / 255.0f),
+						(float)((float)pointSpritespriteColorList[i].G / 255.0f),
+						(float)((float)pointSpritespriteColorList[i].B / 255.0f),
+						0.0f
+					)
+				);
+
+				pointSpritesTexParam.SetValue(pointSpritespriteTexList[i]);
+				GameManager.graphicsDevice.DrawUserPrimitives<VertexPositionSizeColor>
+					(PrimitiveType.PointList, pointSpritespriteList[i], 0, listCnt[i]);
+			}
+			pointSpritesEffect.CurrentTechnique.Passes[0].End();
+			pointSpritesEffect.End();
+			GameManager.graphicsDevice.RenderState.PointSpriteEnable = false;
+			GameManager.graphicsDevice.RenderState.DepthBufferWriteEnable = true;
+			GameManager.graphicsDevice.RenderState.SourceBlend = Blend.SourceAlpha;
+			GameManager.graphicsDevice.RenderState.DestinationBlend = Blend.InverseSourceAlpha;
+			// Textures are cleared each frame, so the matching in drawPointSprite starts over on
+			// the next frame.
+			for (int i = 0; i < pointSpritespriteTexList.Length; i++) {
+				pointSpritespriteTexList[i] = null;
+			}
+		}
+
+		public static void drawPointSprite(Texture2D tex, float x, float y, float size, byte r, byte g, byte b) {
+			for(int j=0;j<pointSpritespriteTexList.Length;j++){
+				// A point joins the first batch whose texture and RGB match, or else the first
+				// empty batch; when all 25 are taken by other combinations, the point is dropped.
+				if (listCnt[j] == 0 || (pointSpritespriteTexList[j] == tex 
+						&& pointSpritespriteColorList[j].R == r
+						&& pointSpritespriteColorList[j].G == g
+						&& pointSpritespriteColorList[j].B == b)) {
+					pointSpritespriteList[j][listCnt[j]].Position.X = (float)(originX + x * pixelX);
+					pointSpritespriteList[j][listCnt[j]].Position.Y = -(float)(originY + y * pixelY);
+					pointSpritespriteList[j][listCnt[j]].Position.Z = 0f;
+					pointSpritespriteList[j][listCnt[j]].PointSize = size;
+					pointSpritespriteColorList[j] = new Color(r, g, b, 255);
+					pointSpritespriteTexList[j] = tex;
+					listCnt[j]++;
+					break;
+				}
+			}
+		}
+		
+		/**********************************************************
+		*	ピクセル単位拡大描画メソッド
+		**********************************************************/
+		public static void drawImage(Texture2D tex, float x, float y,
+			float sx, float sy, float sw, float sh,
+			byte a,
+			float rotZ, float scaleX, float scaleY){
+			
+			drawImage(tex, x, y, sx, sy, sw, sh,
+				255,255,255,a, 0,0, rotZ, scaleX, scaleY);
+		}
+
+		public static void drawImage(Texture2D tex, float x, float y,
+				byte a, float rotZ, float scaleX, float scaleY){
+			
+			drawImage(tex, x, y, 0, 0, tex.Width, tex.Height,
+				255,255,255,a, 0,0, rotZ, scaleX, scaleY);
+		}
+
+		/**********************************************************
+		*	ピクセル単位描画メソッド(オーバーライド)
+		**********************************************************/
+		public static void drawImage(Texture2D tex, float x, float y){
+			drawImage(tex, x, y, 0, 0, tex.Width, tex.Height,
+				255,255,255,255, 0,0, 0, 1, 1);
+		}
+	}
+
+/**********************************************************************
+*
+*	SimpleGraphics
+*
+**********************************************************************/
+	public class SimpleGraphics {
+		
+		private static BasicEffect effect;
+		private static VertexDeclaration vd;
+		private static Color color;
+		private static EffectPass pass;
+		
+		/**********************************************************
+		*	初期化メソッド
+		**********************************************************/
+		public static void init(){
+			effect = new BasicEffect(GameManager.graphicsDevice, null);
+			effect.VertexColorEnabled = true;
+			vd = new VertexDeclaration(GameManager.graphicsDevice,
+					VertexPositionColor.VertexElements);
+			color = new Color(0, 0, 255);
+		}
+		
+		/**********************************************************
+		*	色設定メソッド
+		**********************************************************/
+		public static void setColor(Color color){
+			SimpleGraphics.color = color;
+		}
+		
+		/**********************************************************
+		*	開始処理
+		**********************************************************/
+		public static void begin() {
+			effect.Begin();
+			foreach(EffectPass p in effect.CurrentTechnique.Passes){
+				pass = p;
+				p.Begin();
+				break;
+			}
+		}
+
+		/**********************************************************
+		*	終了処理
+		**********************************************************/
+		public static void end() {
+			pass.End();
+			effect.End();
+		}
+		
+		/**********************************************************
+		*	線描画
+		**********************************************************/
+		public static void drawLine(float x0, float y0, float x1, float y1) {
+			float w = GameManager.screenWidth / 2f;
+			float h = GameManager.screenHeight / 2f;
+			GameManager.graphicsDevice.VertexDeclaration = vd;
+			
+			VertexPositionColor[] vertex = new VertexPositionColor[2];
+
+			vertex[0] = new VertexPositionColor(
+					new Vector3(-1f + x0 / w, 1f - y0 / h, 0f), color);
+			vertex[1] = new VertexPositionColor(
+					new Vector3(-1f + x1 / w, 1f - y1 / h, 0f), color);
+			GameManager.graphicsDevice.DrawUserPrimitives<VertexPositionColor>(
+						PrimitiveType.LineList, vertex, 0, 1);
+		}
+
+		/**********************************************************
+		*	四角形輪郭描画メソッド
+		**********************************************************/
+		public static void drawRect(float x, float y, float w, float h) {
+			float fx = GameManager.screenWidth / 2f;
+			float fy = GameManager.screenHeight / 2f;
+			GameManager.graphicsDevice.VertexDeclaration = vd;
+			
+			VertexPositionColor[] vertex = new VertexPositionColor[5];
+
+			vertex[0] = new VertexPositionColor(
+					new Vector3(-1f + x / fx, 1f - y / fy, 0f), color);
+			vertex[1] = new VertexPositionColor(
+					new Vector3(-1f + (x + w) / fx, 1f - y / fy, 0f), color);
+			vertex[2] = new VertexPositionColor(
+					new Vector3(-1f + (x + w) / fx, 1f - (y + h) / fy, 0f), color);
+			vertex[3] = new VertexPositionColor(
+					new Vector3(-1f + x / fx, 1f - (y + h) / fy, 0f), color);
+			vertex[4] = new VertexPositionColor(
+					new Vector3(-1f + x / fx, 1f - y / fy, 0f), color);
+			GameManager.graphicsDevice.DrawUserPrimitives<VertexPositionColor>(
+						PrimitiveType.LineStrip, vertex, 0, 4);
+		}
+		
+		/**********************************************************
+		*	四角形描画メソッド
+		**********************************************************/
+		public static void fillRect(float x, float y, float w, float h) {
+			float fx = GameManager.screenWidth / 2f;
+			float fy = GameManager.screenHeight / 2f;
+			GameManager.graphicsDevice.VertexDeclaration = vd;
+			
+			VertexPositionColor[] vertex = new VertexPositionColor[6];
+
+			vertex[0] = new VertexPositionColor(
+					new Vector3(-1f + x / fx, 1f - y / fy, 0f), color);
+			vertex[1] = new VertexPositionColor(
+					new Vector3(-1f + (x + w) / fx, 1f - y / fy, 0f), color);
+			vertex[2] = new VertexPositionColor(
+					new Vector3(-1f + (x + w) / fx, 1f - (y + h) / fy, 0f), color);
+			vertex[3] = new VertexPositionColor(
+					new Vector3(-1f + x / fx, 1f - y / fy, 0f), color);
+			vertex[4] = new VertexPositionColor(
+					new Vector3(-1f + (x + w) / fx, 1f - (y + h) / fy, 0f), color);
+			vertex[5] = new VertexPositionColor(
+					new Vector3(-1f + x / fx, 1f - (y + h) / fy, 0f), color);
+			GameManager.graphicsDevice.DrawUserPrimitives<VertexPositionColor>(
+						PrimitiveType.TriangleList, vertex, 0, 2);
+		}
+	}
+	
+	public struct VertexPositionSizeColor {
+		public Vector3 Position;
+		public float PointSize;
+		public Microsoft.Xna.Framework.Graphics.Color Color;
+		
+		public VertexPositionSizeColor(Vector3 position, float size, Microsoft.Xna.Framework.Graphics.Color color) {
+			this.Position = position;
+			this.PointSize = size;
+			this.Color = color;
+		}
+		
+		public static readonly VertexElement[] VertexElements =
+			new VertexElement[]{
+				new VertexElement(0, 0, VertexElementFormat.Vector3, VertexElementMethod.Default, VertexElementUsage.Position, 0),
+				new VertexElement(0, sizeof(float) * 3, VertexElementFormat.Single, VertexElementMethod.Default, VertexElementUsage.PointSize, 0),
+				new VertexElement(0, sizeof(float) * 4, VertexElementFormat.Color, VertexElementMethod.Default, VertexElementUsage.Color, 0)
+			};
+
+		public static readonly int SizeInBytes = sizeof(float) * 3 + sizeof(float) * 1 + sizeof(int) * 1;
+	}
+
+}
