@@ -5,7 +5,6 @@ using drarira.sound;
 using drarira.manager;
 using drarira.game_object.image;
 using drarira.graphics;
-using ugi.file;
 
 namespace drarira.effect {
 	public class AllEffect {

@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework.Graphics;
 
 using drarira.sound;
 using drarira.graphics;
-using ugi.file;
 
 namespace drarira.effect {
 /**********************************************************************

@@ -1,3 +1,4 @@
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using drarira.effect;
 using drarira.game_object.image;
@@ -31,7 +32,7 @@ namespace drarira.game_object
                 int size = GameObjectManager.enemyBList.Count;
                 for (int i = 0; i < size; i++)
                 {
-                    ParticleEffect.setParticle(GameImageSourceMap.master.get("masterParticle").image, 255, 255, 80, GameManager.x + GameObjectManager.enemyBList[0].pos.X, GameManager.y + GameObjectManager.enemyBList[0].pos.Y, 0, 360, 50, 2, 5, 1, 10, 5, 10);
+                    ParticleEffect.setParticle(GameImageSourceMap.master.get("masterParticle").image, 255, 255, 80, GameManager.x + GameObjectManager.enemyBList[0].pos.X, GameManager.y + GameObjectManager.enemyBList[0].pos.Y, 0, 360, 50, 2, 5, 1, 10, 5, 10, 1, 1);
                     GameObjectManager.death(GameObjectManager.enemyBList[0]);
                 }
                 // Score and the buster bonus are paid only when the phase ended with time left. A
@@ -75,7 +76,7 @@ namespace drarira.game_object
                 int size = GameObjectManager.enemyBList.Count;
                 for (int i = 0; i < size; i++)
                 {
-                    ParticleEffect.setParticle(GameImageSourceMap.master.get("masterParticle").image, 255, 255, 80, GameManager.x + GameObjectManager.enemyBList[0].pos.X, GameManager.y + GameObjectManager.enemyBList[0].pos.Y, 0, 360, 50, 2, 5, 1, 10, 5, 10);
+                    ParticleEffect.setParticle(GameImageSourceMap.master.get("masterParticle").image, 255, 255, 80, GameManager.x + GameObjectManager.enemyBList[0].pos.X, GameManager.y + GameObjectManager.enemyBList[0].pos.Y, 0, 360, 50, 2, 5, 1, 10, 5, 10, 1, 1);
                     GameObjectManager.death(GameObjectManager.enemyBList[0]);
                 }
                 if (ShootingInfo.bossTime > 0)
@@ -211,8 +212,8 @@ namespace drarira.game_object
                     {
                         // Two rotating children start at 0 and 180 degrees and turn in opposite
                         // directions, 4 and -4. The stream below fires from them.
-                        info.children.Add(create("rotate", "zakoGolemBlack", info.pos.X, info.pos.Y, 0, 0, 99999, 0, 0, 4, 0, 0, 0, 0, 0.5f, 0, "", "", 255, 255, 255, 0, 0, 0, 0, 0, 1, "", 0, 0, null, true, info));
-                        info.children.Add(create("rotate", "zakoGolemBlack", info.pos.X, info.pos.Y, 180, 0, 99999, 0, 0, -4, 0, 0, 0, 0, 0.5f, 0, "", "", 255, 255, 255, 0, 0, 0, 0, 0, 1, "", 0, 0, null, true, info));
+                        info.children.Add(create("rotate", "zakoGolemBlack", info.pos.X, info.pos.Y, 0, 0, 99999, 0, 0, 4, 0, 0, 0, 0, 0.5f, 0, "", "", 255, 255, 255, 0, 0, 0, 0, 0, 1, "", 0, 0, null, true, info, false));
+                        info.children.Add(create("rotate", "zakoGolemBlack", info.pos.X, info.pos.Y, 180, 0, 99999, 0, 0, -4, 0, 0, 0, 0, 0.5f, 0, "", "", 255, 255, 255, 0, 0, 0, 0, 0, 1, "", 0, 0, null, true, info, false));
                     }
 
                     if (info.count >= 65 && info.count <= 800 && info.count % 2 == 0)
@@ -465,13 +466,13 @@ namespace drarira.game_object
                     // itself is not a multiple of 120. The list is never cleared within this
                     // phase, so the walls accumulate.
                     info.children.Add(create("wall", "zakoGolemBlack", info.pos.X, info.pos.Y,
-                            0, 1, 3, 0.05f, 4, 1, 0, 0, 0, 0, 0, 0, "", "", 255, 255, 255, 0, 0, 0, 0, 0, 1, "", 0, 0, null, true, info));
+                            0, 1, 3, 0.05f, 4, 1, 0, 0, 0, 0, 0, 0, "", "", 255, 255, 255, 0, 0, 0, 0, 0, 1, "", 0, 0, null, true, info, false));
                     info.children.Add(create("wall", "zakoGolemBlack", info.pos.X, info.pos.Y,
-                            0, -1, 3, 0.05f, 4, 1, 0, 0, 0, 0, 0, 0, "", "", 255, 255, 255, 0, 0, 0, 0, 0, 1, "", 0, 0, null, true, info));
+                            0, -1, 3, 0.05f, 4, 1, 0, 0, 0, 0, 0, 0, "", "", 255, 255, 255, 0, 0, 0, 0, 0, 1, "", 0, 0, null, true, info, false));
                     info.children.Add(create("wall", "zakoGolemBlack", info.pos.X, info.pos.Y,
-                            180, 1, 3, 0.05f, 4, 1, 0, 0, 0, 0, 0, 0, "", "", 255, 255, 255, 0, 0, 0, 0, 0, 1, "", 0, 0, null, true, info));
+                            180, 1, 3, 0.05f, 4, 1, 0, 0, 0, 0, 0, 0, "", "", 255, 255, 255, 0, 0, 0, 0, 0, 1, "", 0, 0, null, true, info, false));
                     info.children.Add(create("wall", "zakoGolemBlack", info.pos.X, info.pos.Y,
-                            180, -1, 3, 0.05f, 4, 1, 0, 0, 0, 0, 0, 0, "", "", 255, 255, 255, 0, 0, 0, 0, 0, 1, "", 0, 0, null, true, info));
+                            180, -1, 3, 0.05f, 4, 1, 0, 0, 0, 0, 0, 0, "", "", 255, 255, 255, 0, 0, 0, 0, 0, 1, "", 0, 0, null, true, info, false));
                 }
 
                 //移動弾が端で反射したら周りに弾をばら撒く
@@ -549,7 +550,7 @@ namespace drarira.game_object
                 int size = GameObjectManager.enemyBList.Count;
                 for (int i = 0; i < size; i++)
                 {
-                    ParticleEffect.setParticle(GameImageSourceMap.master.get("masterParticle").image, 255, 255, 80, GameManager.x + GameObjectManager.enemyBList[0].pos.X, GameManager.y + GameObjectManager.enemyBList[0].pos.Y, 0, 360, 50, 2, 5, 1, 10, 5, 10);
+                    ParticleEffect.setParticle(GameImageSourceMap.master.get("masterParticle").image, 255, 255, 80, GameManager.x + GameObjectManager.enemyBList[0].pos.X, GameManager.y + GameObjectManager.enemyBList[0].pos.Y, 0, 360, 50, 2, 5, 1, 10, 5, 10, 1, 1);
                     GameObjectManager.death(GameObjectManager.enemyBList[0]);
                 }
                 if (ShootingInfo.bossTime > 0)
@@ -595,7 +596,7 @@ namespace drarira.game_object
                 int size = GameObjectManager.enemyBList.Count;
                 for (int i = 0; i < size; i++)
                 {
-                    ParticleEffect.setParticle(GameImageSourceMap.master.get("masterParticle").image, 255, 255, 80, GameManager.x + GameObjectManager.enemyBList[0].pos.X, GameManager.y + GameObjectManager.enemyBList[0].pos.Y, 0, 360, 50, 2, 5, 1, 10, 5, 10);
+                    ParticleEffect.setParticle(GameImageSourceMap.master.get("masterParticle").image, 255, 255, 80, GameManager.x + GameObjectManager.enemyBList[0].pos.X, GameManager.y + GameObjectManager.enemyBList[0].pos.Y, 0, 360, 50, 2, 5, 1, 10, 5, 10, 1, 1);
                     GameObjectManager.death(GameObjectManager.enemyBList[0]);
                 }
                 if (ShootingInfo.bossTime > 0)

@@ -1,11 +1,7 @@
 using System.Linq;
 
-using drarira.file;
-using drarira.file.csv;
 using drarira.shooting_info;
 using drarira.game_object.image;
-using drarira.scene;
-using drarira.scene.game;
 using drarira.util;
 
 using Microsoft.Xna.Framework;
@@ -15,7 +11,6 @@ using drarira.game_object.mover.d2;
 using drarira.effect;
 using drarira.game_object.mover;
 using drarira.manager;
-using drarira.game_object.state;
 
 namespace drarira.game_object {
     /// <summary>

@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using drarira.util;
 using drarira.game_object.image;
-using drarira.game_system;
 using drarira.game_object.mover;
 using drarira.game_object.mover.d2;
 using drarira.game_object.danmaku;

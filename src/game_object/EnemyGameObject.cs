@@ -16,8 +16,6 @@ using drarira.effect;
 namespace drarira.game_object {
 	public partial class EnemyGameObject : GameObject {
 
-		private static EnemyGameObject handler = null;
-
 		/// <summary>
 		/// Builds a regular enemy. With effectFlag set, it comes from the effect pool instead of
 		/// the enemy pool. val is copied into fVal by index, so it must not be longer than fVal.

@@ -15,11 +15,6 @@ namespace drarira.game_object
 {
 	public partial class EnemyGameObject : GameObject
 	{
-		/// <summary>
-        /// ハンドラー
-        /// </summary>
-        private static EnemyGameObject handler;
-
         /// <summary>
         /// Drives the stage 1 mid-boss one tick per call. iVal[4] is the tick counter. It is
         /// incremented before any check, so the first frame sees 1. Always returns false so the
@@ -61,7 +56,8 @@ namespace drarira.game_object
                     0, 0,
                     null,
                     true,
-                    info));
+                    info,
+                    false));
                 info.children.Add(create(
                     "rotate",
                     "pBullet_hi",
@@ -87,7 +83,8 @@ namespace drarira.game_object
                     0, 0,
                     null,
                     true,
-                    info));
+                    info,
+                    false));
                 info.children.Add(create(
                     "rotate",
                     "pBullet_hi",
@@ -113,7 +110,8 @@ namespace drarira.game_object
                     0, 0,
                     null,
                     true,
-                    info));
+                    info,
+                    false));
                 // The counter is reset together with the helpers, so all tick numbers below count
                 // from their creation.
                 info.iVal[4] = 0;
@@ -292,7 +290,7 @@ namespace drarira.game_object
                     30,
                     1,
                     1);
-                SoundManager.playSE("zako_death");
+                SoundManager.playSE("zako_death", true);
                 deathScore(info);
                 // Only script-spawned enemies count toward enemyBusterCount; score is still given
                 // for the others.
@@ -349,7 +347,7 @@ namespace drarira.game_object
                 // and 105 degrees.
                 if (info.iVal[4] >= 0 && info.iVal[4] <= 36 && info.iVal[4] % 6 == 0)
                 {
-                    SoundManager.playSE("bullet2");
+                    SoundManager.playSE("bullet2", true);
                     BasicBullet.create(
                             GameObjectManager.createEnemyBInfo(),
                             info.children[0].pos.X, info.children[0].pos.Y,
@@ -385,7 +383,7 @@ namespace drarira.game_object
                 // five bursts.
                 if (info.iVal[4] >= 56 && info.iVal[4] <= 121 && info.iVal[4] % 13 == 0)
                 {
-                    SoundManager.playSE("bullet1_mini");
+                    SoundManager.playSE("bullet1_mini", true);
                     // The ring rotates by 5 degrees per burst. For example, tick 65 gives 65/13*5
                     // = 25, and tick 78 gives 30.
                     float subDeg = info.iVal[4] / 13f * 5f;
@@ -417,7 +415,7 @@ namespace drarira.game_object
                 // Rings at ticks 0, 90, ... 450 (6 rings), one from each of the two helpers.
                 if (info.iVal[4] >= 0 && info.iVal[4] <= 500 && info.iVal[4] % 90 == 0)
                 {
-                    SoundManager.playSE("bullet1_mini");
+                    SoundManager.playSE("bullet1_mini", true);
                     for (int j = 0; j < 2; j++)
                         for (int i = 0; i < 16; i++)
                         {
@@ -455,7 +453,7 @@ namespace drarira.game_object
                 {
                     if (info.iVal[4] % 4 == 0)
                     {
-                        SoundManager.playSE("bullet2");
+                        SoundManager.playSE("bullet2", true);
                         float subDeg = 30;
                         // The base is 15 degrees before the aim angle, so adding randFloat(30)
                         // spreads the bullets around the aim line.
@@ -517,7 +515,7 @@ namespace drarira.game_object
                     30,
                     1,
                     1);
-                SoundManager.playSE("zako_death");
+                SoundManager.playSE("zako_death", true);
                 deathScore(info);
                 if (info.scriptEnemyFlag) ShootingInfo.enemyBusterCount++;
             }
@@ -591,7 +589,7 @@ namespace drarira.game_object
                     info.iVal[4] == 25 ||
                     info.iVal[4] == 30)
                 {
-                    SoundManager.playSE("bullet2");
+                    SoundManager.playSE("bullet2", true);
                     // Each shot re-aims at the player's current position from that helper.
                     BasicBullet.create(
                             GameObjectManager.createEnemyBInfo(),
@@ -610,7 +608,7 @@ namespace drarira.game_object
                     info.iVal[4] == 50 ||
                     info.iVal[4] == 55)
                 {
-                    SoundManager.playSE("bullet2");
+                    SoundManager.playSE("bullet2", true);
                     BasicBullet.create(
                             GameObjectManager.createEnemyBInfo(),
                             info.children[3].pos.X, info.children[3].pos.Y,
@@ -628,7 +626,7 @@ namespace drarira.game_object
                     info.iVal[4] == 75 ||
                     info.iVal[4] == 80)
                 {
-                    SoundManager.playSE("bullet2");
+                    SoundManager.playSE("bullet2", true);
                     BasicBullet.create(
                             GameObjectManager.createEnemyBInfo(),
                             info.children[0].pos.X, info.children[0].pos.Y,
@@ -646,7 +644,7 @@ namespace drarira.game_object
                     info.iVal[4] == 100 ||
                     info.iVal[4] == 105)
                 {
-                    SoundManager.playSE("bullet2");
+                    SoundManager.playSE("bullet2", true);
                     BasicBullet.create(
                             GameObjectManager.createEnemyBInfo(),
                             info.children[1].pos.X, info.children[1].pos.Y,
@@ -666,7 +664,7 @@ namespace drarira.game_object
                     info.iVal[4] == 125 ||
                     info.iVal[4] == 130)
                 {
-                    SoundManager.playSE("bullet2");
+                    SoundManager.playSE("bullet2", true);
                     for (int i = 0; i < 11; i++)
                     {
                         BasicBullet.create(
@@ -690,7 +688,7 @@ namespace drarira.game_object
                 if (info.iVal[4] == 120 ||
                     info.iVal[4] == 140)
                 {
-                    SoundManager.playSE("bullet2");
+                    SoundManager.playSE("bullet2", true);
                     for (int i = 0; i < 11; i++)
                     {
                         BasicBullet.create(
@@ -728,7 +726,7 @@ namespace drarira.game_object
                     // The sound plays only at the start of the stream, not on every even tick.
                     if (info.iVal[4] == 10)
                     {
-                        SoundManager.playSE("bullet1");
+                        SoundManager.playSE("bullet1", true);
                     }
                     for (int i = 0; i < 12; i++)
                     {
@@ -765,7 +763,7 @@ namespace drarira.game_object
                 {
                     if (info.iVal[4] == 240)
                     {
-                        SoundManager.playSE("bullet1");
+                        SoundManager.playSE("bullet1", true);
                     }
                     for (int i = 0; i < 12; i++)
                     {
@@ -802,7 +800,7 @@ namespace drarira.game_object
                     info.iVal[4] == 540 ||
                     info.iVal[4] == 545)
                 {
-                    SoundManager.playSE("bullet2");
+                    SoundManager.playSE("bullet2", true);
                     for (int i = 0; i < 24; i++)
                     {
                         BasicBullet.create(
@@ -840,7 +838,7 @@ namespace drarira.game_object
                 if (info.iVal[4] == 525 ||
                     info.iVal[4] == 550)
                 {
-                    SoundManager.playSE("bullet2");
+                    SoundManager.playSE("bullet2", true);
                     float subDeg = Util.toDegrees(info.pos.X, info.pos.Y, GameObjectManager.player.pos.X, GameObjectManager.player.pos.Y) - 15;
                     for (int i = 0; i < 3; i++)
                     {
@@ -896,7 +894,7 @@ namespace drarira.game_object
                     30,
                     1,
                     1);
-                SoundManager.playSE("zako_death");
+                SoundManager.playSE("zako_death", true);
                 deathScore(info);
                 if (info.scriptEnemyFlag) ShootingInfo.enemyBusterCount++;
             }
@@ -970,7 +968,7 @@ namespace drarira.game_object
                      info.iVal[5] == 30 ||
                      info.iVal[5] == 40)
             {
-                SoundManager.playSE("bullet1_mini");
+                SoundManager.playSE("bullet1_mini", true);
                 BasicBullet.create(
                         GameObjectManager.createEnemyBInfo(),
                         info.children[0].pos.X, info.children[0].pos.Y,
@@ -995,7 +993,7 @@ namespace drarira.game_object
                      info.iVal[6] == 200 ||
                      info.iVal[6] == 220)
             {
-                SoundManager.playSE("bullet2");
+                SoundManager.playSE("bullet2", true);
 
                 // The centre shot is aimed from each helper, and the side shots are 30 degrees
                 // either side of it.
@@ -1066,7 +1064,7 @@ namespace drarira.game_object
                     30,
                     1,
                     1);
-                SoundManager.playSE("zako_death");
+                SoundManager.playSE("zako_death", true);
                 deathScore(info);
                 if (info.scriptEnemyFlag) ShootingInfo.enemyBusterCount++;
             }
@@ -1126,7 +1124,7 @@ namespace drarira.game_object
                 // Even ticks 10 to 26 give 9 bursts of 8 bullets each at 45-degree steps.
                 if (info.iVal[5] >= 10 && info.iVal[5] <= 26 && info.iVal[5] % 2 == 0)
                 {
-                    SoundManager.playSE("bullet1_mini");
+                    SoundManager.playSE("bullet1_mini", true);
                     for (int i = 0; i < 8; i++)
                     {
                         BasicBullet.create(
@@ -1201,7 +1199,7 @@ namespace drarira.game_object
                     30,
                     1,
                     1);
-                SoundManager.playSE("zako_death");
+                SoundManager.playSE("zako_death", true);
                 deathScore(info);
                 if (info.scriptEnemyFlag) ShootingInfo.enemyBusterCount++;
             }

@@ -1,9 +1,7 @@
 using System;
 using Microsoft.Xna.Framework;
 using drarira.effect;
-using drarira.game_object.collision;
 using drarira.game_object.image;
-using drarira.game_object.info;
 using drarira.game_object.mover.d2;
 using drarira.input;
 using drarira.manager;

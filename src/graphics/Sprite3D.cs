@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using drarira.manager;
-using ugi.file;
 using drarira.game_object.image;
 
 namespace drarira.graphics{
@@ -88,43 +87,57 @@ namespace drarira.graphics{
 			pointSpritesEffect.Parameters["WVPMatrix"].SetValue(Matrix.Identity * matView * matProj);
 
 			//頂点定義　ポイントスプライト用
-			pointSpritespriteVertexDecl = new VertexDeclaration(GameManager.graphicsDevice,
-					VertexPositionSizeColor.VertexElements);
+			pointSpritespriteVertexDecl = new VertexDeclaration(VertexPositionSizeColor.VertexElements);
 			
 			for(int i=0;i<pointSpritespriteList.Length;i++){
 				// Each batch can hold 25000 vertices; drawPointSprite does no bounds check, so
 				// more points than this in one frame in a single batch will throw.
 				pointSpritespriteList[i] = new VertexPositionSizeColor[2500 * 10];
 			}
+			// MonoGame has no point sprites, so each point is drawn as a quad of two triangles.
+			pointSpriteQuads = new VertexPositionColorTexture[2500 * 10 * 6];
+		}
+
+		private static VertexPositionColorTexture[] pointSpriteQuads;
+		private static readonly Vector2[] quadCorners = new Vector2[]{
+			new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f),
+			new Vector2(-0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f)
+		};
+
+		// Expands the points of batch i into quads of PointSize pixels and returns their count.
+		private static int buildQuads(int i){
+			for(int p = 0; p < listCnt[i]; p++){
+				VertexPositionSizeColor v = pointSpritespriteList[i][p];
+				for(int c = 0; c < 6; c++){
+					pointSpriteQuads[p * 6 + c] = new VertexPositionColorTexture(
+						new Vector3(v.Position.X + quadCorners[c].X * v.PointSize * pixelX,
+							v.Position.Y - quadCorners[c].Y * v.PointSize * pixelY, 0f),
+						Color.White, quadCorners[c] + new Vector2(0.5f, 0.5f));
+				}
+			}
+			return listCnt[i] * 2;
 		}
 
 		/**********************************************************
 		*	Beginメソッド
 		**********************************************************/
 		public static void begin(bool alpha){
-			if(alpha){
-				spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
-			}else{
-				spriteBatch.Begin(SpriteBlendMode.None,SpriteSortMode.Deferred, SaveStateMode.None);
-			}
-			
 			viewportSizePram.SetValue(
 				new Vector2(GameManager.screenWidth, GameManager.screenHeight));
-			// The effect pass is started after spriteBatch.Begin, and end() closes it only after
-			// spriteBatch.End, so that the shader stays bound while the deferred batch is flushed.
-			effect.Begin();
-			effect.CurrentTechnique.Passes[0].Begin();
+			transParam.SetValue(Matrix.CreateOrthographicOffCenter(0, GameManager.screenWidth, GameManager.screenHeight, 0, 0, 1));
+			// The effect is handed to the batch, which applies it when the deferred batch is flushed.
+			if(alpha){
+				spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, null, null, null, effect);
+			}else{
+				spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Opaque, null, null, null, effect);
+			}
 		}
 
 		public static void end(){
 			spriteBatch.End();
-			effect.CurrentTechnique.Passes[0].End();
-			effect.End();
-			// Depth, blending and alpha test are reset because SaveStateMode.None leaves the
-			// SpriteBatch states on the device.
-			GameManager.graphicsDevice.RenderState.DepthBufferEnable = true;
-			GameManager.graphicsDevice.RenderState.AlphaBlendEnable = false;
-			GameManager.graphicsDevice.RenderState.AlphaTestEnable = false;
+			// Depth and blending are reset because SpriteBatch leaves its states on the device.
+			GameManager.graphicsDevice.DepthStencilState = DepthStencilState.Default;
+			GameManager.graphicsDevice.BlendState = BlendState.Opaque;
 		}
 
 		/**********************************************************
@@ -136,7 +149,6 @@ namespace drarira.graphics{
 			float rotX, float rotY, float rotZ, float scaleX, float scaleY){
 
 			texSizeParam.SetValue(new Vector2(tex.Width, tex.Height));
-			effect.CommitChanges();
 			// The origin is the centre of the source rect, so x, y give the centre of the sprite,
 			// and rotation and scale pivot on that point.
 			spriteBatch.Draw(tex, new Vector2(x, y),
@@ -202,15 +214,9 @@ namespace drarira.graphics{
 			for (int i = 0; i < listCnt.Length; i++) {
 				listCnt[i] = 0;
 			}
-			GameManager.graphicsDevice.RenderState.PointSpriteEnable = true;
-			GameManager.graphicsDevice.RenderState.AlphaBlendEnable = true;
-			GameManager.graphicsDevice.RenderState.SourceBlend = Blend.SourceAlpha;
-			GameManager.graphicsDevice.RenderState.DestinationBlend = Blend.One;
-			GameManager.graphicsDevice.RenderState.DepthBufferWriteEnable = false;
-			GameManager.graphicsDevice.VertexDeclaration = pointSpritespriteVertexDecl;
-			
-			pointSpritesEffect.Begin();
-			pointSpritesEffect.CurrentTechnique.Passes[0].Begin();
+			GameManager.graphicsDevice.BlendState = BlendState.Additive;
+			GameManager.graphicsDevice.DepthStencilState = DepthStencilState.DepthRead;
+			GameManager.graphicsDevice.RasterizerState = RasterizerState.CullNone;
 		}
 
 		public static void endPointSprite() {
@@ -233,15 +239,12 @@ namespace drarira.graphics{
 				);
 
 				pointSpritesTexParam.SetValue(pointSpritespriteTexList[i]);
-				GameManager.graphicsDevice.DrawUserPrimitives<VertexPositionSizeColor>
-					(PrimitiveType.PointList, pointSpritespriteList[i], 0, listCnt[i]);
+				pointSpritesEffect.CurrentTechnique.Passes[0].Apply();
+				GameManager.graphicsDevice.DrawUserPrimitives<VertexPositionColorTexture>
+					(PrimitiveType.TriangleList, pointSpriteQuads, 0, buildQuads(i));
 			}
-			pointSpritesEffect.CurrentTechnique.Passes[0].End();
-			pointSpritesEffect.End();
-			GameManager.graphicsDevice.RenderState.PointSpriteEnable = false;
-			GameManager.graphicsDevice.RenderState.DepthBufferWriteEnable = true;
-			GameManager.graphicsDevice.RenderState.SourceBlend = Blend.SourceAlpha;
-			GameManager.graphicsDevice.RenderState.DestinationBlend = Blend.InverseSourceAlpha;
+			GameManager.graphicsDevice.DepthStencilState = DepthStencilState.Default;
+			GameManager.graphicsDevice.BlendState = BlendState.NonPremultiplied;
 			// Textures are cleared each frame, so the matching in drawPointSprite starts over on
 			// the next frame.
 			for (int i = 0; i < pointSpritespriteTexList.Length; i++) {
@@ -261,7 +264,7 @@ namespace drarira.graphics{
 					pointSpritespriteList[j][listCnt[j]].Position.Y = -(float)(originY + y * pixelY);
 					pointSpritespriteList[j][listCnt[j]].Position.Z = 0f;
 					pointSpritespriteList[j][listCnt[j]].PointSize = size;
-					pointSpritespriteColorList[j] = new Color(r, g, b, 255);
+					pointSpritespriteColorList[j] = new Color(r, g, b, (byte)255);
 					pointSpritespriteTexList[j] = tex;
 					listCnt[j]++;
 					break;
@@ -313,10 +316,9 @@ namespace drarira.graphics{
 		*	初期化メソッド
 		**********************************************************/
 		public static void init(){
-			effect = new BasicEffect(GameManager.graphicsDevice, null);
+			effect = new BasicEffect(GameManager.graphicsDevice);
 			effect.VertexColorEnabled = true;
-			vd = new VertexDeclaration(GameManager.graphicsDevice,
-					VertexPositionColor.VertexElements);
+			vd = VertexPositionColor.VertexDeclaration;
 			color = new Color(0, 0, 255);
 		}
 		
@@ -331,10 +333,9 @@ namespace drarira.graphics{
 		*	開始処理
 		**********************************************************/
 		public static void begin() {
-			effect.Begin();
 			foreach(EffectPass p in effect.CurrentTechnique.Passes){
 				pass = p;
-				p.Begin();
+				p.Apply();
 				break;
 			}
 		}
@@ -343,8 +344,6 @@ namespace drarira.graphics{
 		*	終了処理
 		**********************************************************/
 		public static void end() {
-			pass.End();
-			effect.End();
 		}
 		
 		/**********************************************************
@@ -353,7 +352,6 @@ namespace drarira.graphics{
 		public static void drawLine(float x0, float y0, float x1, float y1) {
 			float w = GameManager.screenWidth / 2f;
 			float h = GameManager.screenHeight / 2f;
-			GameManager.graphicsDevice.VertexDeclaration = vd;
 			
 			VertexPositionColor[] vertex = new VertexPositionColor[2];
 
@@ -371,7 +369,6 @@ namespace drarira.graphics{
 		public static void drawRect(float x, float y, float w, float h) {
 			float fx = GameManager.screenWidth / 2f;
 			float fy = GameManager.screenHeight / 2f;
-			GameManager.graphicsDevice.VertexDeclaration = vd;
 			
 			VertexPositionColor[] vertex = new VertexPositionColor[5];
 
@@ -395,7 +392,6 @@ namespace drarira.graphics{
 		public static void fillRect(float x, float y, float w, float h) {
 			float fx = GameManager.screenWidth / 2f;
 			float fy = GameManager.screenHeight / 2f;
-			GameManager.graphicsDevice.VertexDeclaration = vd;
 			
 			VertexPositionColor[] vertex = new VertexPositionColor[6];
 
@@ -416,12 +412,12 @@ namespace drarira.graphics{
 		}
 	}
 	
-	public struct VertexPositionSizeColor {
+	public struct VertexPositionSizeColor : IVertexType {
 		public Vector3 Position;
 		public float PointSize;
-		public Microsoft.Xna.Framework.Graphics.Color Color;
+		public Microsoft.Xna.Framework.Color Color;
 		
-		public VertexPositionSizeColor(Vector3 position, float size, Microsoft.Xna.Framework.Graphics.Color color) {
+		public VertexPositionSizeColor(Vector3 position, float size, Microsoft.Xna.Framework.Color color) {
 			this.Position = position;
 			this.PointSize = size;
 			this.Color = color;
@@ -429,10 +425,12 @@ namespace drarira.graphics{
 		
 		public static readonly VertexElement[] VertexElements =
 			new VertexElement[]{
-				new VertexElement(0, 0, VertexElementFormat.Vector3, VertexElementMethod.Default, VertexElementUsage.Position, 0),
-				new VertexElement(0, sizeof(float) * 3, VertexElementFormat.Single, VertexElementMethod.Default, VertexElementUsage.PointSize, 0),
-				new VertexElement(0, sizeof(float) * 4, VertexElementFormat.Color, VertexElementMethod.Default, VertexElementUsage.Color, 0)
+				new VertexElement(0, VertexElementFormat.Vector3, VertexElementUsage.Position, 0),
+				new VertexElement(sizeof(float) * 3, VertexElementFormat.Single, VertexElementUsage.PointSize, 0),
+				new VertexElement(sizeof(float) * 4, VertexElementFormat.Color, VertexElementUsage.Color, 0)
 			};
+
+		VertexDeclaration IVertexType.VertexDeclaration { get { return new VertexDeclaration(VertexElements); } }
 
 		public static readonly int SizeInBytes = sizeof(float) * 3 + sizeof(float) * 1 + sizeof(int) * 1;
 	}

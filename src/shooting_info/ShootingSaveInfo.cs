@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ugi.file;
 
 namespace drarira.shooting_info {
 	//	ゲーム内セーブデータクラス

@@ -1,5 +1,4 @@
 using System;
-using drarira.game_object.shot;
 
 namespace drarira.game_object.danmaku {
 /**********************************************************************

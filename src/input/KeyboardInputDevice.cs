@@ -1,0 +1,5 @@
+namespace drarira.input{
+    public class KeyboardInputDevice : InputDevice{
+        public void input(InputInfoBuffer buff){ }
+    }
+}
