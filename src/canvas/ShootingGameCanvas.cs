@@ -1,7 +1,7 @@
 using Microsoft.Xna.Framework.Content;
 
 namespace drarira.canvas{
-    public class ShootingGameCanvas : GameCanvas{
+    public partial class ShootingGameCanvas : GameCanvas{
         public ShootingGameCanvas() : base(){ }
         public override void init(ContentManager content){ }
         public override void initSound(){ }

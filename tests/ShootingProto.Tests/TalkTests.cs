@@ -1,0 +1,96 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using drarira.script;
+using Xunit;
+
+namespace ShootingProto.Tests{
+    public class TalkTests{
+        static readonly string ScriptDir = Path.Combine(AppContext.BaseDirectory, "Content", "script");
+        static readonly string[] Movers = { "straight", "curve", "straight_turn", "wall" };
+        static readonly string[] Patterns = { "Nway", "playerTarget", "randomBaramaki", "straightAnd3Way", "uzumaki",
+            "stage5KaitenBaramaki", "stage5Zurasi3way", "stage1MiddleBoss", "stage2MiddleBoss", "stage3MiddleBoss",
+            "stage5MiddleBoss" };
+        static readonly string[] Zako = { "zakoFire", "zakoSoldier", "zakoGolem", "zakoGolemBlack", "zakoOsa", "zakoOsaBlack" };
+        static readonly string[] Bosses = { "homura/bossHomura", "mai/bossMai", "mikado/bossMikado", "kaede/bossKaede",
+            "hermes/bossHermes" };
+        static readonly string[] Portraits = { "talkHikaru", "talkHomura", "talkMai", "talkMikado", "talkKaede", "talkHermes" };
+
+        /// <summary>Cue names of the Game bank in the placeholder list.</summary>
+        static HashSet<string> GameCues(){
+            DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!File.Exists(Path.Combine(d.FullName, "src", "Content", "placeholders.txt"))) d = d.Parent;
+            return new HashSet<string>(File.ReadAllLines(Path.Combine(d.FullName, "src", "Content", "placeholders.txt"))
+                .Select(l => l.Split(' ')).Where(v => v.Length == 4 && v[0] == "cue" && v[1] == "Game").Select(v => v[3]));
+        }
+
+        [Fact]
+        public void StageScriptsParseToWhatTheScreenDispatches(){
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            HashSet<string> cues = GameCues();
+            HashSet<string> patterns = new HashSet<string>();
+            for (int n = 1; n <= 5; n++){
+                string[] lines = File.ReadAllLines(Path.Combine(ScriptDir, "stage" + n + ".csv"));
+                string[] data = lines.Where(l => l.Split(',').Length >= 3 && l.Split(',')[0] != "#").ToArray();
+                Assert.All(data, l => Assert.True(l.Split(',').Length >= 45, l));
+                GameScript script = new GameScript(lines);
+                List<ScriptInfo> read = new List<ScriptInfo>();
+                for (int frame = 0; frame < 6000; frame++){
+                    ScriptInfo si;
+                    while ((si = script.read(frame)) != null) read.Add(si);
+                }
+                // A counter lower than the one before it would stall the script for good.
+                Assert.Equal(data.Length, read.Count);
+                Assert.True(read[0].div == "sound" && read[0].soundMode != "stop" && read[0].id == "stage" + n);
+                Assert.Contains(read, si => si.div == "logo" && si.imageId == "stageLogo" + n && si.val[0] > 0);
+                ScriptInfo boss = read[read.Count - 1];
+                Assert.Equal("boss:" + Bosses[n - 1], boss.div + ":" + boss.id + "/" + boss.imageId);
+                HashSet<string> movers = new HashSet<string>();
+                foreach (ScriptInfo si in read){
+                    Assert.Contains(si.div, new[] { "enemy", "boss", "sound", "logo" });
+                    if (si.div == "sound") Assert.True(si.soundMode == "stop" || cues.Contains(si.id), si.id);
+                    if (si.div != "enemy") continue;
+                    Assert.Contains(si.id, Movers);
+                    Assert.Contains(si.imageId, Zako);
+                    Assert.Contains(si.danmakuDiv, Patterns);
+                    movers.Add(si.id);
+                    patterns.Add(si.danmakuDiv);
+                    if (si.danmakuDiv.EndsWith("MiddleBoss")) Assert.Equal("stage" + n + "MiddleBoss", si.danmakuDiv);
+                    // Only the default death drops the item; a pattern with its own final handler does not.
+                    if (si.itemDiv == "bomb") Assert.Contains(si.danmakuDiv, new[] { "Nway", "playerTarget", "randomBaramaki" });
+                }
+                Assert.Equal(Movers.Length, movers.Count);
+                Assert.Contains(read, si => si.itemDiv == "bomb");
+                Assert.Equal(n != 4, read.Any(si => si.danmakuDiv == "stage" + n + "MiddleBoss"));
+            }
+            Assert.Equal(Patterns.OrderBy(s => s), patterns.OrderBy(s => s));
+        }
+
+        [Fact]
+        public void TalkScriptsAreKnownCommandsEndingWithEnd(){
+            Dictionary<string, int> fields = new Dictionary<string, int> {
+                { "m", 2 }, { "cc1", 2 }, { "cc2", 2 }, { "ce1", 2 }, { "ce2", 2 }, { "out1", 1 }, { "out2", 1 },
+                { "main", 2 }, { "sound", 2 }, { "se", 2 }, { "wf", 3 }, { "rf", 3 }, { "end", 1 } };
+            HashSet<string> cues = GameCues();
+            HashSet<string> used = new HashSet<string>();
+            for (int n = 1; n <= 5; n++){
+                string[] lines = File.ReadAllLines(Path.Combine(ScriptDir, "talk" + n + ".txt"), System.Text.Encoding.UTF8)
+                    .Where(l => l != "").ToArray();
+                Assert.Equal("end", lines[lines.Length - 1]);
+                foreach (string l in lines){
+                    string[] v = l.Split('\t');
+                    Assert.True(fields.TryGetValue(v[0], out int count) && count == v.Length, "talk" + n + ": " + l);
+                    used.Add(v[0]);
+                    if (v[0] == "main") Assert.Contains(v[1], new[] { "1", "2" });
+                    if (v[0] == "wf" || v[0] == "rf") Assert.True(int.Parse(v[1]) >= 0 && int.Parse(v[2]) > 0, l);
+                    if (v[0].StartsWith("cc") || v[0].StartsWith("ce"))
+                        Assert.Equal(v[0].EndsWith("1") ? Portraits[0] : Portraits[n], v[1]);
+                    if (v[0] == "sound" || v[0] == "se") Assert.Contains(v[1], cues);
+                }
+            }
+            Assert.Equal(fields.Keys.OrderBy(s => s), used.OrderBy(s => s));
+        }
+    }
+}
