@@ -8,19 +8,13 @@ using drarira.manager;
 using drarira.sound;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 
 namespace ShootingProto.Tests{
     /// <summary>The generated placeholder content (src/Content/placeholders.txt), loaded through the game's own calls.</summary>
     public class ContentTests{
-        class TestGame : Game{
-            public TestGame(){
-                new GraphicsDeviceManager(this){ PreferredBackBufferWidth = 800, PreferredBackBufferHeight = 600 };
-                Content.RootDirectory = "Content";
-            }
-        }
-
         static string srcDir(){
             string dir = AppContext.BaseDirectory;
             while(!File.Exists(Path.Combine(dir, "src", "Content", "placeholders.txt"))){
@@ -56,29 +50,25 @@ namespace ShootingProto.Tests{
 
         [Fact]
         public void ListedContentLoadsAndBothEffectsDrawThroughSprite3D(){
-            using(TestGame game = new TestGame()){
-                game.RunOneFrame();
-                GraphicsDevice gd = game.GraphicsDevice;
-                GameManager.graphicsDevice = gd;
-                GameManager.masterContent = game.Content;
-                GameManager.screenWidth = 800;
-                GameManager.screenHeight = 600;
+            // The real game has run GameManager.init and Sprite3D.init; this runs on its thread.
+            GameHarness.Invoke(() => {
+                GraphicsDevice gd = GameManager.graphicsDevice;
+                ContentManager content = GameManager.masterContent;
 
                 Color[] texel = new Color[1];
                 foreach(string[] f in entries("texture")){
-                    Texture2D tex = game.Content.Load<Texture2D>(f[1]);
+                    Texture2D tex = content.Load<Texture2D>(f[1]);
                     tex.GetData(texel);
                     Assert.Equal((1, 1, Color.White), (tex.Width, tex.Height, texel[0]));
                 }
                 // Characters outside ASCII measure as the default character instead of throwing.
-                SpriteFont font = game.Content.Load<SpriteFont>("FontNormal");
+                SpriteFont font = content.Load<SpriteFont>("FontNormal");
                 Assert.Equal(new Vector2(24, 16), font.MeasureString("A\u65e5 "));
 
-                Sprite3D.init();
                 RenderTarget2D target = new RenderTarget2D(gd, 800, 600, false, SurfaceFormat.Color, DepthFormat.Depth24);
                 gd.SetRenderTarget(target);
                 gd.Clear(Color.Black);
-                Texture2D white = game.Content.Load<Texture2D>("white");
+                Texture2D white = content.Load<Texture2D>("white");
                 Sprite3D.begin(true);
                 Sprite3D.drawImage(white, 100, 100, 0, 0, 20, 20, 255, 0, 0, 255, 0, 0, 0, 1, 1);
                 Sprite3D.end();
@@ -93,29 +83,33 @@ namespace ShootingProto.Tests{
                 Assert.Equal(Color.Black, px[100 * 800 + 115]);
                 Assert.Equal(new Color(0, 255, 0), px[200 * 800 + 300]);
                 Assert.Equal(Color.Black, px[200 * 800 + 312]);
-            }
+            });
         }
 
         [Fact]
         public void EveryListedCuePlaysAndBgmStopsThroughSoundManager(){
             FieldInfo soundCue = typeof(SoundManager).GetField("soundCue", BindingFlags.NonPublic | BindingFlags.Static);
-            foreach(var bank in entries("cue").GroupBy(f => f[1])){
-                SoundManager.init(bank.Key);
-                foreach(string[] f in bank){
-                    SoundManager.playSE(f[3], true);
-                }
-                // GetCue throws for a name the bank lacks, Play for a wave bank of another name.
-                SoundManager.update();
+            GameHarness.Invoke(() => {
+                foreach(var bank in entries("cue").GroupBy(f => f[1])){
+                    SoundManager.init(bank.Key);
+                    foreach(string[] f in bank){
+                        SoundManager.playSE(f[3], true);
+                    }
+                    // GetCue throws for a name the bank lacks, Play for a wave bank of another name.
+                    SoundManager.update();
 
-                string bgm = bank.First(f => f[2] == "Sound")[3];
-                SoundManager.playSound(bgm, 0, false, 1.0f);
-                Cue cue = (Cue)soundCue.GetValue(null);
-                Assert.True(cue.IsPlaying);
-                SoundManager.stopSound();
-                SoundManager.update();
-                Assert.True(cue.IsStopped);
-                SoundManager.dispose();
-            }
+                    string bgm = bank.First(f => f[2] == "Sound")[3];
+                    SoundManager.playSound(bgm, 0, false, 1.0f);
+                    Cue cue = (Cue)soundCue.GetValue(null);
+                    Assert.True(cue.IsPlaying);
+                    SoundManager.stopSound();
+                    SoundManager.update();
+                    Assert.True(cue.IsStopped);
+                    SoundManager.dispose();
+                }
+                // The running screen's sound comes back.
+                SoundManager.init("Title");
+            });
         }
     }
 }

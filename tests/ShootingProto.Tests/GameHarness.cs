@@ -30,8 +30,21 @@ namespace ShootingProto.Tests{
         public static string workDir;
         private static readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
         private static Game1 game;
+        // MonoGame runs the GL work that other threads (the screen loader) hand it in its own loop, which
+        // RunOneFrame does not go through.
+        private static readonly MethodInfo runQueued = typeof(Microsoft.Xna.Framework.Game).Assembly
+            .GetType("Microsoft.Xna.Framework.Threading").GetMethod("Run", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
 
-        static GameHarness(){
+        private static readonly object startLock = new object();
+
+        // Not a static constructor: the game thread reads this class's statics, which would wait for it.
+        private static void start(){
+            lock(startLock){
+                if(game == null){ launch(); }
+            }
+        }
+
+        private static void launch(){
             workDir = Path.Combine(Path.GetTempPath(), "shootingproto-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(workDir);
             Directory.SetCurrentDirectory(workDir);
@@ -41,8 +54,12 @@ namespace ShootingProto.Tests{
                 try{
                     game = new Game1();
                     game.IsFixedTimeStep = false;
-                    game.RunOneFrame();
                     InputManager.regist(pad);
+                    // The first screen comes up before any test may change screens.
+                    while(GameManager.canvas == null || GameManager.changeEffectFlag != GameManager.CHANGE_EFFECT_NONE){
+                        Frame();
+                        Thread.Sleep(1);
+                    }
                 }catch(Exception e){ failed = e; }
                 ready.Set();
                 foreach(Action a in work.GetConsumingEnumerable()){ a(); }
@@ -55,6 +72,7 @@ namespace ShootingProto.Tests{
 
         /// <summary>Runs code on the game's thread and waits for it.</summary>
         public static void Invoke(Action a){
+            start();
             Exception failed = null;
             ManualResetEventSlim done = new ManualResetEventSlim();
             work.Add(() => { try{ a(); }catch(Exception e){ failed = e; } done.Set(); });
@@ -63,7 +81,12 @@ namespace ShootingProto.Tests{
         }
 
         public static void Frames(int n){
-            Invoke(() => { for(int i = 0; i < n; i++){ game.RunOneFrame(); } });
+            Invoke(() => { for(int i = 0; i < n; i++){ Frame(); } });
+        }
+
+        private static void Frame(){
+            game.RunOneFrame();
+            runQueued.Invoke(null, null);
         }
 
         /// <summary>Holds the buttons that set turns on for one frame, then releases them for one.</summary>

@@ -6,16 +6,11 @@ using Xunit;
 
 namespace ShootingProto.Tests{
     public class ImageTests{
-        private static GraphicsDevice device;
-
-        // A texture needs a GraphicsDevice, so these run under Xvfb (DISPLAY set).
+        // A texture needs the running game's GraphicsDevice, made on its thread.
         private static Texture2D texture(int w, int h){
-            if (device == null){
-                GraphicsDeviceManager gdm = new GraphicsDeviceManager(new Game());
-                ((IGraphicsDeviceManager)gdm).CreateDevice();
-                device = gdm.GraphicsDevice;
-            }
-            return new Texture2D(device, w, h);
+            Texture2D tex = null;
+            GameHarness.Invoke(() => tex = new Texture2D(drarira.manager.GameManager.graphicsDevice, w, h));
+            return tex;
         }
 
         [Fact]
