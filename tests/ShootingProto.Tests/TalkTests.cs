@@ -3,7 +3,14 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using drarira.canvas;
+using drarira.manager;
 using drarira.script;
+using drarira.shooting_info;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 
 namespace ShootingProto.Tests{
@@ -91,6 +98,76 @@ namespace ShootingProto.Tests{
                 }
             }
             Assert.Equal(fields.Keys.OrderBy(s => s), used.OrderBy(s => s));
+        }
+
+        /// <summary>
+        /// Draws the talk state as it is now on a grey screen and returns the pixels at the
+        /// player's portrait, the boss's portrait and the window (between them).
+        /// </summary>
+        static Color[] PaintTalk(ShootingGameCanvas canvas){
+            Color[] picked = null;
+            GameHarness.Invoke(() => {
+                GraphicsDevice device = GameManager.graphicsDevice;
+                RenderTarget2D target = new RenderTarget2D(device, 800, 600);
+                device.SetRenderTarget(target);
+                device.Clear(new Color(100, 100, 100));
+                typeof(ShootingGameCanvas).GetMethod("paintTalk", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(canvas, null);
+                device.SetRenderTarget(null);
+                Color[] all = new Color[800 * 600];
+                target.GetData(all);
+                target.Dispose();
+                picked = new[] { all[300 * 800 + 130], all[300 * 800 + 390], all[540 * 800 + 260] };
+            });
+            return picked;
+        }
+
+        [Fact]
+        public void TalkDisplayFadesDimsTheListenerSlidesPortraitsAndFlashes(){
+            ShootingGameCanvas canvas = new ShootingGameCanvas();
+            GameHarness.Invoke(() => typeof(ShootingGameCanvas).GetMethod("initTalkImages", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(canvas, new object[] { new ContentManager(GameManager.services, "Content") }));
+            ShootingInfo.bossTalkChar1 = ShootingInfo.bossTalkBeforeChar1 = "talkHikaru";
+            ShootingInfo.bossTalkChar2 = ShootingInfo.bossTalkBeforeChar2 = "talkHomura";
+            ShootingInfo.bossTalkChar1EffectFlag = ShootingInfo.bossTalkChar2EffectFlag = true;
+            ShootingInfo.bossTalkNowChar = 1;
+            ShootingInfo.bossTalkMsg = "m";
+            ShootingInfo.bossTalkEnemyName = "\u9CF3\u51F0\u9662 \u7114";
+            ShootingInfo.bossTalkEnemySubName = "x";
+            ShootingInfo.bossTalkEnemyNameColor = Color.Red;
+            ShootingInfo.bossTalkFlushCount = -1;
+            ShootingInfo.bossTalkAnimeCount = 5;
+            ShootingInfo.bossTalkEndCount = -1;
+
+            // Before the window has started to open nothing shows.
+            ShootingInfo.bossTalkStartCount = 40;
+            Assert.All(PaintTalk(canvas), c => Assert.Equal(new Color(100, 100, 100), c));
+
+            // Open: the speaker bright, the listener dimmed, the window darkens the field.
+            ShootingInfo.bossTalkStartCount = 0;
+            Color[] open = PaintTalk(canvas);
+            Assert.Equal(Color.White, open[0]);
+            Assert.InRange(open[1].R, 101, 200);
+            Assert.InRange(open[2].R, 1, 99);
+
+            // The boss enters (slides in from nothing) and the player leaves (fades out) over the anime count.
+            ShootingInfo.bossTalkBeforeChar2 = null;
+            ShootingInfo.bossTalkChar1 = null;
+            ShootingInfo.bossTalkAnimeCount = 0;
+            Color[] start = PaintTalk(canvas);
+            ShootingInfo.bossTalkAnimeCount = 20;
+            Color[] done = PaintTalk(canvas);
+            Assert.True(start[0].R > 200 && start[1].R == 100, "start " + start[0] + " " + start[1]);
+            Assert.True(done[0].R == 100 && done[1].R > 100, "done " + done[0] + " " + done[1]);
+
+            // A red flash at its peak covers the field; closing fades everything out.
+            ShootingInfo.bossTalkFlushImage = "red";
+            ShootingInfo.bossTalkFlushFadeInTime = 10;
+            ShootingInfo.bossTalkFlushFadeOutTime = 30;
+            ShootingInfo.bossTalkFlushCount = 10;
+            Assert.All(PaintTalk(canvas), c => Assert.Equal(new Color(255, 0, 0), c));
+            ShootingInfo.bossTalkFlushCount = -1;
+            ShootingInfo.bossTalkEndCount = 0;
+            Assert.All(PaintTalk(canvas), c => Assert.Equal(new Color(100, 100, 100), c));
         }
     }
 }
