@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using drarira.canvas;
+using drarira.game_object;
 using drarira.manager;
 using drarira.script;
 using drarira.shooting_info;
@@ -168,6 +169,71 @@ namespace ShootingProto.Tests{
             ShootingInfo.bossTalkFlushCount = -1;
             ShootingInfo.bossTalkEndCount = 0;
             Assert.All(PaintTalk(canvas), c => Assert.Equal(new Color(100, 100, 100), c));
+        }
+
+        // Game frames with the lives kept up, so a miss never ends the run; draw false skips the drawing.
+        static void Play(int n, bool draw = true){
+            for (int i = 0; i < n; i++){
+                ShootingInfo.player = 2;
+                if (!draw) GameHarness.Invoke(() => Game1.instance.SuppressDraw());
+                GameHarness.Frames(1);
+            }
+        }
+
+        static void StartStage1(bool talk){
+            GameHarness.pad.held.clear();
+            GameHarness.Invoke(() => {
+                ShootingInfo.saveInfo.bossTalk = talk;
+                ShootingInfo.initStageData(ShootingInfo.TYPE_B, ShootingInfo.MODE_NORMAL, 0, 0);
+                GameManager.next(new ShootingGameCanvas(), "");
+            });
+            GameHarness.Frames(1);
+            GameHarness.WaitFor<ShootingGameCanvas>();
+        }
+
+        [Fact]
+        public void StageOneReachesItsBossWhoseTalkZStepsToEnd(){
+            StartStage1(true);
+            for (int f = 0; !ShootingInfo.bossTalkingFlag; f++){
+                Assert.True(f < 8000, "no boss talk");
+                Play(1, false);
+            }
+            Assert.Equal("homura", ShootingInfo.boss.id);
+            string[] expected = File.ReadAllLines(Path.Combine(ScriptDir, "talk1.txt"), System.Text.Encoding.UTF8)
+                .Where(l => l.StartsWith("m\t")).Select(l => l.Substring(2)).ToArray();
+            List<string> seen = new List<string>();
+            // The window opens by itself; the first message comes without a key.
+            for (int f = 0; ShootingInfo.bossTalkMsg == ""; f++){
+                Assert.True(f < 60, "no first message");
+                Play(1);
+            }
+            seen.Add(ShootingInfo.bossTalkMsg);
+            Play(30);
+            Assert.Single(seen.Append(ShootingInfo.bossTalkMsg).Distinct());
+            while (ShootingInfo.bossTalkEndCount == -1 && seen.Count <= expected.Length){
+                GameHarness.Press(b => b.b1 = true);
+                if (ShootingInfo.bossTalkEndCount == -1) seen.Add(ShootingInfo.bossTalkMsg);
+            }
+            Assert.Equal(expected, seen);
+            Play(51);
+            Assert.False(ShootingInfo.bossTalkingFlag);
+            int time = ShootingInfo.bossTime;
+            Play(10);
+            Assert.True(ShootingInfo.bossTime < time);
+        }
+
+        [Fact]
+        public void WithBossTalkOffTheFightStartsAtOnce(){
+            StartStage1(false);
+            GameHarness.Invoke(() => EnemyGameObject.create("homura", "bossHomura"));
+            int talking = 0;
+            for (int f = 0; f < 600 && (talking == 0 || ShootingInfo.bossTalkingFlag); f++){
+                if (ShootingInfo.bossTalkingFlag) talking++;
+                Play(1);
+            }
+            Assert.InRange(talking, 1, 52);
+            Assert.Equal("", ShootingInfo.bossTalkMsg);
+            Assert.Equal(0, ShootingInfo.bossTalkScriptIndex);
         }
     }
 }
