@@ -1,0 +1,5 @@
+namespace drarira.canvas{
+    public partial class ShootingGameCanvas{
+        private void paintTalk(){ }
+    }
+}
