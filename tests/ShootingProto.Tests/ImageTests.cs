@@ -67,6 +67,8 @@ namespace ShootingProto.Tests{
             Assert.Contains(held, reused);
             Assert.Equal(new Rectangle(0, 0, 10, 10), held.frameRect());
             Assert.Equal(0, held.blurAlpha(0));
+            // The running screen's images went back too: it sets itself up again, as at its start.
+            GameHarness.Invoke(() => drarira.manager.GameManager.canvas.init(drarira.manager.GameManager.canvasContent));
         }
     }
 }
