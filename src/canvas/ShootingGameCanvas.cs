@@ -357,14 +357,7 @@ namespace drarira.canvas
                 ShootingInfo.input();
                 b = log[log.Count - 1];
             }
-            replayBuff.u = (b & 0x01) != 0;
-            replayBuff.d = (b & 0x02) != 0;
-            replayBuff.l = (b & 0x04) != 0;
-            replayBuff.r = (b & 0x08) != 0;
-            replayBuff.b1 = (b & 0x10) != 0;
-            replayBuff.b2 = (b & 0x20) != 0;
-            replayBuff.b3 = (b & 0x40) != 0;
-            replayBuff.b4 = (b & 0x80) != 0;
+            replayBuff.set(b);
             InputManager.replayInputInfo.update(replayBuff);
             InputManager.inputInfo = InputManager.replayInputInfo;
 
