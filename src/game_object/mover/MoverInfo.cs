@@ -9,7 +9,6 @@ namespace drarira.game_object.mover
     public class MoverInfo
     {
         private static Stack<MoverInfo> cache = new Stack<MoverInfo>();
-        private static List<MoverInfo> instanceList = new List<MoverInfo>();
         // True while the instance sits in the pool, so a second dispose does not push it twice.
         private bool cached;
         public Mover handler;
@@ -50,7 +49,6 @@ namespace drarira.game_object.mover
             {
                 info = new MoverInfo();
                 info.init();
-                instanceList.Add(info);
             }
             info.cached = false;
             return info;
@@ -67,16 +65,6 @@ namespace drarira.game_object.mover
                 {
                     dispose(listInfo);
                 }
-                info.init();
-                info.cached = true;
-                cache.Push(info);
-            }
-        }
-        public static void disposeAll()
-        {
-            cache.Clear();
-            foreach (MoverInfo info in instanceList)
-            {
                 info.init();
                 info.cached = true;
                 cache.Push(info);
