@@ -2,23 +2,24 @@ using System.Text;
 
 namespace ContentGen{
     /// <summary>
-    /// Writes the placeholder content: usage <c>ContentGen &lt;placeholders.txt&gt; &lt;outputContentDir&gt;</c>.
+    /// Writes the placeholder content: usage <c>ContentGen &lt;placeholders.txt&gt; &lt;outputContentDir&gt; &lt;SoundManager.cs&gt;</c>.
     /// Every listed texture becomes a 1x1 opaque white Texture2D; FontNormal, the two effects Sprite3D loads and
     /// the XACT settings file are always written; each bank named by a cue line gets a .xwb with one short
     /// silent wave and a .xsb with one cue per listed name. Layouts: MonoGame 3.8.3's readers.
     /// </summary>
     public static class Program{
-        /// <summary>The XACT settings file that SoundManager.init opens, and its categories (cue lines index them).</summary>
-        const string SettingsFile = "veldaria.xgs";
+        /// <summary>The categories of the XACT settings file that SoundManager.init opens (cue lines index them).</summary>
         static readonly string[] Categories = { "Default", "Sound" };
 
         const string Readers = "Microsoft.Xna.Framework.Content.";
 
         public static int Main(string[] args){
-            if(args.Length != 2){
-                Console.Error.WriteLine("usage: ContentGen <placeholders.txt> <outputContentDir>");
+            if(args.Length != 3){
+                Console.Error.WriteLine("usage: ContentGen <placeholders.txt> <outputContentDir> <SoundManager.cs>");
                 return 1;
             }
+            // The settings file's name is taken from the path that SoundManager.init opens: "Content\\Audio\\<name>.xgs".
+            string settingsFile = System.Text.RegularExpressions.Regex.Match(File.ReadAllText(args[2]), @"Audio\\+(\w+\.xgs)").Groups[1].Value;
             string outDir = args[1];
             Directory.CreateDirectory(Path.Combine(outDir, "Audio"));
             var banks = new SortedDictionary<string, List<(string cue, int category)>>(StringComparer.Ordinal);
@@ -45,7 +46,7 @@ namespace ContentGen{
             // Sprite3D.endPointSprite sends the alpha of color as 0, so only its rgb tints.
             Write(outDir, "PointSprites.xnb", Effect("PointSprites", 5, " * vec4(vs_uniforms_vec4[4].rgb, 1.0)", new[]{
                 Texture("SpriteTexture"), Float("color", 1, 4, 1, 16 * 4), Float("WVPMatrix", 4, 4, 1, 0) }));
-            Write(outDir, "Audio/" + SettingsFile, Settings());
+            Write(outDir, "Audio/" + settingsFile, Settings());
             foreach(var bank in banks){
                 Write(outDir, "Audio/" + bank.Key + ".xwb", WaveBank(bank.Key));
                 Write(outDir, "Audio/" + bank.Key + ".xsb", SoundBank(bank.Key, bank.Value));
