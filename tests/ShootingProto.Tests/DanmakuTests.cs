@@ -6,8 +6,13 @@ using drarira.util;
 using Xunit;
 
 namespace ShootingProto.Tests{
-    public class DanmakuTests{
+    public class DanmakuTests : System.IDisposable{
         private static GameObjectInfo shooter, player;
+
+        // The test bullets have no texture: none may stay for the running game screen to draw.
+        public void Dispose(){
+            GameObjectManager.clear();
+        }
 
         private static void setUp(){
             GameObjectManager.init();
