@@ -157,6 +157,7 @@ namespace drarira.canvas
 
                 configSelectIndex = ShootingInfo.replaySelectIndex;
                 replayPage = ShootingInfo.replayPage;
+                replayNo = replayPage * 10 + configSelectIndex;
 
                 mode = REPLAY_STAGE;
                 alpha = 0;
@@ -827,8 +828,9 @@ namespace drarira.canvas
 
                             if (File.Exists("replay\\" + "replay_" + string.Format("{0:D2}", replayNo)))
                             {
-                                FileStream file = new FileStream("replay\\" + "replay_" + string.Format("{0:D2}", replayNo), FileMode.Open, FileAccess.Read);
+                                using FileStream file = new FileStream("replay\\" + "replay_" + string.Format("{0:D2}", replayNo), FileMode.Open, FileAccess.Read);
                                 BinaryFormatter formatter = new BinaryFormatter();
+                                formatter.Binder = new SaveDataBinder();
                                 ReplayData readData = (ReplayData)formatter.Deserialize(file);
                                 file.Close();
 
@@ -1100,7 +1102,7 @@ namespace drarira.canvas
 
                     Sprite3D.drawString("Practice",
                       GameManager.screenWidth / 2, 400,
-                      80, 80, 80, menuAlpha, 1.5f, 1);
+                      255, 255, 255, menuAlpha, 1.5f, 1);
 
                     Sprite3D.drawString("Replay",
                       GameManager.screenWidth / 2, 440,

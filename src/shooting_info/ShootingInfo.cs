@@ -107,8 +107,9 @@ namespace drarira.shooting_info
 			bool fileFlag = false;
 			try {
 				if (File.Exists("conf.dat")) {
-					FileStream fs = new FileStream("conf.dat", FileMode.Open, FileAccess.Read);
+					using FileStream fs = new FileStream("conf.dat", FileMode.Open, FileAccess.Read);
 					System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+					bf.Binder = new SaveDataBinder();
 					saveInfo = (ShootingSaveInfo) bf.Deserialize(fs);
 					fs.Close();
 					fileFlag = true;
@@ -121,8 +122,9 @@ namespace drarira.shooting_info
 				replayIndexData[i].use = false;
 				try {
 					if (File.Exists("replay\\replay_" + string.Format("{0:D2}", i))) {
-						FileStream fs = new FileStream("replay\\replay_" + string.Format("{0:D2}", i), FileMode.Open, FileAccess.Read);
+						using FileStream fs = new FileStream("replay\\replay_" + string.Format("{0:D2}", i), FileMode.Open, FileAccess.Read);
 						System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+						bf.Binder = new SaveDataBinder();
 						ReplayData rr = (ReplayData) bf.Deserialize(fs);
 						fs.Close();
 						replayIndexData[i].name = rr.name;

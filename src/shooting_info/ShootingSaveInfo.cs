@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.Serialization;
 
 namespace drarira.shooting_info {
 	//	ゲーム内セーブデータクラス
@@ -88,5 +89,16 @@ namespace drarira.shooting_info {
 		public long[] elementPow	= new long[5];	//	属性ポイント
 		public float[] magic		= new float[5];	//	魔法ゲージ	
 		public int[] level			= new int[5];	//	自機レベル
+	}
+	
+	//	conf.dat and the replay files hold only these types: a file that names any other is refused before anything is made
+	public class SaveDataBinder : SerializationBinder {
+		public override Type BindToType(string assemblyName, string typeName) {
+			Type type = Type.GetType(typeName + ", " + assemblyName);
+			if (type == typeof(ShootingSaveInfo) || type == typeof(ReplayData) || type == typeof(List<byte>)) {
+				return type;
+			}
+			throw new SerializationException("not a save data type: " + typeName);
+		}
 	}
 }

@@ -1,4 +1,7 @@
+using System;
 using System.IO;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using drarira.canvas;
 using drarira.effect;
 using drarira.manager;
@@ -89,6 +92,29 @@ namespace ShootingProto.Tests{
             H.Press(b => b.b1 = true);
             Assert.Equal(REPLAY_STAGE, Mode(title));
             Assert.Equal("TESTER  ", ShootingInfo.replayData.name);
+        }
+
+        /// <summary>Any object but save data: notes when the formatter makes one.</summary>
+        [Serializable]
+        public class NotSaveData : ISerializable{
+            public static bool made;
+            public NotSaveData(){}
+            protected NotSaveData(SerializationInfo info, StreamingContext context){ made = true; }
+            public void GetObjectData(SerializationInfo info, StreamingContext context){}
+        }
+
+        [Fact]
+        public void AReplayFileOfAnotherTypeIsRefusedBeforeItsObjectIsMade(){
+            using(FileStream fs = new FileStream("replay\\replay_13", FileMode.Create)){ new BinaryFormatter().Serialize(fs, new NotSaveData()); }
+            ShootingInfo.initGameData();
+            Assert.False(ShootingInfo.replayIndexData[13].use);
+            TitleGameCanvas title = Open(2);
+            H.Press(b => b.r = true);
+            for(int i = 0; i < 3; i++){ H.Press(b => b.d = true); }
+            H.Press(b => b.b1 = true);
+            Assert.Equal(REPLAY, Mode(title));
+            Assert.False(NotSaveData.made);
+            File.Delete("replay\\replay_13");
         }
 
         [Fact]
