@@ -56,10 +56,9 @@ namespace drarira.bounding
 			}
 			for (int j = 0; j < o2.boundingPos.Length; j++) {
 				if (o2.boundingPos[j].flag) {
-					if (! judgeInner(o2.bounding, o2.boundingPos[j].x, o2.boundingPos[j].y, o1.bounding, o1.pos.X, o1.pos.Y)) {
-						break;
+					if (judgeInner(o2.bounding, o2.boundingPos[j].x, o2.boundingPos[j].y, o1.bounding, o1.pos.X, o1.pos.Y)) {
+						return true;
 					}
-					return true;
 				}
 			}
 			return false;

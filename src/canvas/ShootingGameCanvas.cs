@@ -633,12 +633,13 @@ namespace drarira.canvas
 
         public override void destroy()
         {
+            // Objects give their images back first, so disposeAll pools each image once.
+            GameObjectManager.clear();
             GameImage.disposeAll();
             GameImageSourceMap.sub.clear();
 
             SoundManager.dispose();
 
-            GameObjectManager.clear();
             ParticleEffect.clear();
             InputManager.inputInfo = liveInputInfo;
         }

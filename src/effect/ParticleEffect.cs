@@ -157,8 +157,8 @@ namespace drarira.effect {
 					}
 					
 					// The emitter is freed only after its particles are all gone and no bursts or
-					// wait remain.
-					if (!flag && peInfo.loopCount <= 0 && peInfo.nowWait <= 0) {
+					// wait remain; an endless one (-1) only by clear().
+					if (!flag && peInfo.loopCount == 0 && peInfo.nowWait <= 0) {
 						peInfo.used = false;
 						peInfo.tex = null;
 					}

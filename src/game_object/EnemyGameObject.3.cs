@@ -609,6 +609,7 @@ namespace drarira.game_object
                     ParticleEffect.setParticle(GameImageSourceMap.master.get("masterParticleBlood").image, 255, 200, 200, GameManager.x + i.pos.X, GameManager.y + i.pos.Y, 270, 360, 100, 20, 1, 0.1f, 10, 3, 30, 1, 1);
                     GameObjectManager.death(i);
                 }
+                info.children.Clear();
 
                 // The final phase gets 4000 hp and a 3600-frame limit.
                 info.hp = 4000;

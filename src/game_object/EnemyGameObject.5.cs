@@ -195,7 +195,7 @@ namespace drarira.game_object
             // Four stocks: flying swords enter from the left, top or right edge and aim roughly
             // inward. Bursts come every 120 frames: 1 sword per burst, then 2, then 3 (count % 120
             // == 1, 2, 3).
-            if (ShootingInfo.bossHpStock == 4)
+            else if (ShootingInfo.bossHpStock == 4)
             {
                 if (info.danmakuActionFirst)
                 {

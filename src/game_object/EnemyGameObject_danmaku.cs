@@ -337,7 +337,7 @@ namespace drarira.game_object
             {
                 if (info.iVal[4] == 30)
                 {
-                    info.iVal[4] = 0;
+                    info.iVal[4] = -1;
                     info.iVal[5]++;
                 }
             }
@@ -406,7 +406,7 @@ namespace drarira.game_object
                 // Phases 1 and 3 last 160 ticks each.
                 if (info.iVal[4] == 160)
                 {
-                    info.iVal[4] = 0;
+                    info.iVal[4] = -1;
                     info.iVal[5]++;
                 }
             }
@@ -471,11 +471,11 @@ namespace drarira.game_object
                         }
                     }
                 }
-                // Phases 2 and 4 last 530 ticks. The counter is incremented after this check, so
-                // the next phase starts at 1 here, and at 0 only in phase 0's handoff.
+                // Phases 2 and 4 last 530 ticks. Each handoff sets the counter to -1, so the
+                // increment below starts the next phase at tick 0.
                 if (info.iVal[4] == 530)
                 {
-                    info.iVal[4] = 0;
+                    info.iVal[4] = -1;
                     info.iVal[5]++;
                 }
             }

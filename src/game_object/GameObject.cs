@@ -104,7 +104,7 @@ namespace drarira.game_object
 				if ( info.pos.X + info.image.width / 2f  + m < 0
 				  || info.pos.X - info.image.width / 2f - m > manager.GameManager.width
 				  || info.pos.Y + info.image.height / 2f  + m< 0
-				  || info.pos.Y - info.image.height / 2f + m > manager.GameManager.height
+				  || info.pos.Y - info.image.height / 2f - m > manager.GameManager.height
 				)
 				{
 					// The object has gone more than 20 pixels past an edge, so a 120-call
@@ -123,7 +123,7 @@ namespace drarira.game_object
 			  	if ( info.pos.X + info.image.width / 2f  + m > 0
 				  && info.pos.X - info.image.width / 2f - m < manager.GameManager.width
 				  && info.pos.Y + info.image.height / 2f  + m > 0
-				  && info.pos.Y - info.image.height / 2f + m < manager.GameManager.height
+				  && info.pos.Y - info.image.height / 2f - m < manager.GameManager.height
 				)
 				{
 					// Coming back near the screen cancels the countdown completely. A later exit
@@ -323,6 +323,11 @@ namespace drarira.game_object
 
 			parent = null;
 
+			// 子の解放
+			MoverInfo.dispose(moverInfo);
+			drarira.game_object.danmaku.DanmakuInfo.dispose(danmakuInfo);
+			GameImage.dispose(this.image);
+
 			moverInfo = null;
 
 			danmakuInfo = null;
@@ -358,11 +363,6 @@ namespace drarira.game_object
 			danmakuActionFirst = true;
 
 			danmakuFinal = null;
-			
-			// 子の解放
-			MoverInfo.dispose(moverInfo);
-			drarira.game_object.danmaku.DanmakuInfo.dispose(danmakuInfo);
-			GameImage.dispose(this.image);
 
 			liveFlag = false;
 		}

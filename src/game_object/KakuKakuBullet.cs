@@ -145,6 +145,7 @@ namespace drarira.game_object
                         info.iVal[3]--;
 
                         MoverInfo.dispose(info.moverInfo);
+                        info.moverInfo = null;
                         info.movingFlag = false;
 
                         if (info.iVal[4] == KakuKakuBullet.KAZE)
@@ -192,6 +193,7 @@ namespace drarira.game_object
                 }
 
                 info.iVal[5] = -1;
+                info.image.scale(1, 1);
 
                 if (info.iVal[4] == KakuKakuBullet.KAZE)
                 {

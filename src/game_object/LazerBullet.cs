@@ -66,9 +66,9 @@ namespace drarira.game_object
             }
 
             // Hitbox length scales with the factor while thickness grows ten times slower; e.g.
-            // factor 3 gives w 45 and h (int)(15*1.2)=18.
+            // factor 3 gives w 45 and h (int)(4*1.2)=4.
             info.bounding.w = (int) (15 * info.fVal[2]);
-            info.bounding.h = (int) (15 * (1 + (info.fVal[2] - 1) / 10));
+            info.bounding.h = (int) (4 * (1 + (info.fVal[2] - 1) / 10));
         }
 
         protected override void paint(GameObjectInfo info)

@@ -44,8 +44,8 @@ namespace drarira.game_object
         {
             info.iVal[0]++;
             // The scale drops by 0.03 per frame: frame 20 is 0.4 and frame 33 is about 0.01. From
-            // frame 34 the value is negative, until the orb is removed at frame 40.
-            info.image.scale(1f - (0.03f * info.iVal[0]));
+            // frame 34 it stays at 0, until the orb is removed at frame 40.
+            info.image.scale(System.Math.Max(0f, 1f - (0.03f * info.iVal[0])));
 
             // Frame 40 is both the spawn frame and the death frame, so the circle is created
             // exactly once, where the orb stopped.

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using drarira.game_object;
 using drarira.game_object.danmaku;
 using drarira.game_object.image;
+using drarira.shooting_info;
 using drarira.util;
 using Xunit;
 
@@ -98,6 +99,37 @@ namespace ShootingProto.Tests{
             Assert.False(going);
             Assert.Single(b);
             Assert.Equal(0, b[0][0], 2);
+        }
+
+        [Fact]
+        public void KakuKakuBulletPausesAtItsTurnAndGoesOnFullSize(){
+            setUp();
+            GameObjectInfo b = GameObjectManager.createEnemyBInfo();
+            b.image = GameImage.create("dmTestBullet");
+            KakuKakuBullet.create(b, 240, 100, 0, 2, 0, 0, 10, false, 1, 1);
+            player.pos.X = 100;
+            player.pos.Y = 300;
+            b.handler.action(b);
+            Assert.Equal(90, b.iVal[0]);
+            float x = b.pos.X;
+            // Ten frames paused, then a new mover that starts on the next frame.
+            for(int f = 0; f < 11; f++){
+                b.handler.action(b);
+            }
+            Assert.Equal(x, b.pos.X);
+            Assert.Equal(1f, GameHarness.Field<float>(b.image, "scaleX"));
+            b.handler.action(b);
+            Assert.Equal(102, b.pos.Y);
+        }
+
+        [Fact]
+        public void LaserHitboxStaysAsThinAsItStartsAndGrowsInLength(){
+            setUp();
+            ShootingInfo.magicStopFlag = false;
+            GameObjectInfo l = LazerBullet.create(GameObjectManager.createEnemyBInfo(), 240, 100, 90, 2, 0, 0, "dmTestBullet", 1);
+            l.handler.action(l);
+            Assert.Equal(30, l.bounding.w);
+            Assert.Equal(4, l.bounding.h);
         }
 
         [Fact]

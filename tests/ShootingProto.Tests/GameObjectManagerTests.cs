@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using drarira.bounding;
 using drarira.game_object;
+using drarira.game_object.danmaku;
 using drarira.game_object.image;
+using drarira.game_object.mover;
 using drarira.manager;
 using drarira.shooting_info;
 using Xunit;
@@ -125,6 +127,31 @@ namespace ShootingProto.Tests{
             Assert.Equal(100 - 1, magic.hp);          // enemy bullet only
             Assert.Equal(100, fx.hp);
             Assert.Equal(100, fx2.hp);
+        }
+
+        [Fact]
+        public void EveryFlaggedBoundingPositionOfTheOtherObjectIsTried(){
+            Obj h = new Obj{ keep = true };
+            make(GameObjectManager.createPlayerBInfo(), h, 0, 100, 3);
+            GameObjectInfo e = make(GameObjectManager.createEnemyInfo(), h, 300, 100, 1);
+            e.boundingPos[0].flag = true;
+            e.boundingPos[0].x = 200;
+            e.boundingPos[0].y = 100;
+            e.boundingPos[1].flag = true;
+            e.boundingPos[1].x = 0;
+            e.boundingPos[1].y = 100;
+            GameObjectManager.action();
+            Assert.Equal(97, e.hp);
+        }
+
+        [Fact]
+        public void DeathGivesTheMoverAndPatternBackToTheirPools(){
+            GameObjectInfo e = make(GameObjectManager.createEnemyInfo(), new Obj(), 0, 1, 0);
+            MoverInfo mover = e.moverInfo = MoverInfo.create();
+            DanmakuInfo danmaku = e.danmakuInfo = DanmakuInfo.create();
+            GameObjectManager.death(e);
+            Assert.Same(mover, MoverInfo.create());
+            Assert.Same(danmaku, DanmakuInfo.create());
         }
 
         [Fact]

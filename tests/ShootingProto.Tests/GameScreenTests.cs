@@ -122,6 +122,27 @@ namespace ShootingProto.Tests{
         }
 
         [Fact]
+        public void KaedeAtFiveStocksChargesOnceAndFiresNoSwords(){
+            ShootingGameCanvas g = Start(ShootingInfo.MODE_NORMAL, 0);
+            GameObjectInfo boss = null;
+            H.Invoke(() => {
+                typeof(ShootingGameCanvas).GetField("script", ALL).SetValue(g, new GameScript(new string[0]));
+                ShootingInfo.bossTalk = false;
+                boss = EnemyGameObject.create("kaede", "bossKaede");
+            });
+            int fight = 0;
+            for(int f = 0; f < 600 && fight < 100; f++){
+                H.Invoke(() => ShootingInfo.player = 2);
+                H.Frames(1);
+                if(!ShootingInfo.bossFirstFlag && !ShootingInfo.bossTalkingFlag){ fight++; }
+                Assert.DoesNotContain(GameObjectManager.enemyBList, b => b.handler is SwordBullet);
+            }
+            Assert.Equal(100, fight);
+            Assert.Equal(5, ShootingInfo.bossHpStock);
+            Assert.Equal(1, boss.iVal[4]);
+        }
+
+        [Fact]
         public void PauseStopsTheGameAndCanLeaveForTheTitle(){
             ShootingGameCanvas g = Start(ShootingInfo.MODE_NORMAL, 0);
             H.Press(b => b.b5 = true);

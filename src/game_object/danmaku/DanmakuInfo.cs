@@ -59,6 +59,7 @@ namespace drarira.game_object.danmaku
                 {
                     DanmakuInfo info = new DanmakuInfo();
                     info.init();
+                    instanceList.Add(info);
                     cache.Push(info);
                 }
             }
@@ -76,6 +77,7 @@ namespace drarira.game_object.danmaku
             {
                 info = new DanmakuInfo();
                 info.init();
+                instanceList.Add(info);
             }
             return info;
         }
