@@ -141,10 +141,7 @@ namespace drarira.canvas
             ShootingInfo.replayIndex = 0;
 
             string[] lines = readLines("stage" + ShootingInfo.stage + ".csv");
-            CultureInfo culture = CultureInfo.CurrentCulture;
-            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             script = new GameScript(lines);
-            CultureInfo.CurrentCulture = culture;
             frame = 0;
 
             ShootingInfo.bossTalkScripts = readLines("talk" + ShootingInfo.stage + ".txt");

@@ -148,7 +148,15 @@ namespace drarira.graphics{
 			byte r, byte g, byte b, byte a,
 			float rotX, float rotY, float rotZ, float scaleX, float scaleY){
 
-			texSizeParam.SetValue(new Vector2(tex.Width, tex.Height));
+			// The deferred batch is drawn with the texture size set when it is flushed, so the sprites
+			// queued with another size are drawn first, and the batch goes on with the state that
+			// End left on the device.
+			Vector2 texSize = new Vector2(tex.Width, tex.Height);
+			if(texSize != texSizeParam.GetValueVector2()){
+				spriteBatch.End();
+				texSizeParam.SetValue(texSize);
+				spriteBatch.Begin(SpriteSortMode.Deferred, GameManager.graphicsDevice.BlendState, null, null, null, effect);
+			}
 			// The origin is the centre of the source rect, so x, y give the centre of the sprite,
 			// and rotation and scale pivot on that point.
 			spriteBatch.Draw(tex, new Vector2(x, y),

@@ -28,6 +28,10 @@ namespace drarira.script
 					continue;
 				}
 				
+				// Omitted trailing columns read as empty ones.
+				if (ss.Length < 45) {
+					ss = (s + new string(',', 45 - ss.Length)).Split(separator);
+				}
 				ScriptInfo si = new ScriptInfo();
 				
 				int i = 1;
@@ -101,7 +105,7 @@ namespace drarira.script
 		
 		private static float toFloat(string s) {
 			try {
-				return float.Parse(s);
+				return float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
 			}
 			catch (Exception) {
 				return (float)0.0;

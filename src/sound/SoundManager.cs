@@ -182,6 +182,7 @@ namespace drarira.sound
 			}
 			playingSEList.Clear();
 			soundCue = null;
+			fadeOutingFlag = false;
 		}
 		
 		// 終了処理

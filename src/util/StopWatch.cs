@@ -72,9 +72,8 @@ namespace drarira.util
             // Milliseconds from Environment.TickCount. When stop runs for a name that was never
             // started, startTime is 0 and the whole tick count is added.
             sw.totalTime += Environment.TickCount - sw.startTime;
-            // The post-increment compares the old count, so a total prints on every 61st stop, not
-            // every 60th, and covers 61 measurements.
-            if (sw.intervalCnt++ >= StopWatch.INTERVAL)
+            // A total prints on every 60th stop and covers those 60 measurements.
+            if (++sw.intervalCnt >= StopWatch.INTERVAL)
             {
                 // 指定した回数になったら
                 // 標準出力に表示する

@@ -105,6 +105,11 @@ namespace ShootingProto.Tests{
                     SoundManager.stopSound();
                     SoundManager.update();
                     Assert.True(cue.IsStopped);
+                    // stopAll cuts a fade-out short: update finds no music left to fade.
+                    SoundManager.playSound(bgm, 0, true, 1.0f);
+                    SoundManager.stopSound();
+                    SoundManager.stopAll();
+                    SoundManager.update();
                     SoundManager.dispose();
                 }
                 // The running screen's sound comes back.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using drarira.canvas;
@@ -87,6 +88,17 @@ namespace ShootingProto.Tests{
             H.Frames(3);
             Assert.True(ShootingInfo.bossFlag);
             Assert.Contains(GameObjectManager.enemyList, e => e.id == "mai");
+        }
+
+        [Fact]
+        public void ScriptDecimalsReadTheSameUnderACommaDecimalCulture(){
+            string[] c = Line(0, "logo", "", "stageLogo1").Split(',');
+            c[35] = "1.5";
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            ScriptInfo si = new GameScript(new string[]{ string.Join(",", c) }).read(0);
+            CultureInfo.CurrentCulture = culture;
+            Assert.Equal(1.5f, si.val[0]);
         }
 
         [Fact]
