@@ -19,20 +19,20 @@ namespace drarira.graphics{
 
 		private static SpriteBatch spriteBatch;
 		private static Effect effect;
-		private static EffectParameter viewportSizePram;
+		private static EffectParameter viewportSizeParam;
 		private static EffectParameter texSizeParam;
 		private static EffectParameter transParam;
 		private static Effect pointSpritesEffect;
 		private static EffectParameter pointSpritesTexParam;
 		private static EffectParameter pointSpritesColorParam;
-		private static VertexDeclaration pointSpritespriteVertexDecl;
+		private static VertexDeclaration pointSpriteVertexDecl;
 		/// <summary>
 		/// There are 25 batches, each a texture and a colour; listCnt[i] is the number of filled
 		/// vertices in batch i.
 		/// </summary>
-		private static VertexPositionSizeColor[][] pointSpritespriteList = new VertexPositionSizeColor[25][];
-		private static Texture2D[] pointSpritespriteTexList = new Texture2D[25];
-		private static Color[] pointSpritespriteColorList = new Color[25];
+		private static VertexPositionSizeColor[][] pointSpriteList = new VertexPositionSizeColor[25][];
+		private static Texture2D[] pointSpriteTexList = new Texture2D[25];
+		private static Color[] pointSpriteColorList = new Color[25];
 		private static int[] listCnt = new int[25];
 
 		private static Matrix matProj, matView;
@@ -45,7 +45,7 @@ namespace drarira.graphics{
 		public static void init(){
 			spriteBatch = new SpriteBatch(GameManager.graphicsDevice);
 			effect = GameManager.masterContent.Load<Effect>("SpriteBatchEffect");
-			viewportSizePram = effect.Parameters["ViewportSize"];
+			viewportSizeParam = effect.Parameters["ViewportSize"];
 			texSizeParam = effect.Parameters["TextureSize"];
 			transParam = effect.Parameters["MatrixTransform"];
 
@@ -87,12 +87,12 @@ namespace drarira.graphics{
 			pointSpritesEffect.Parameters["WVPMatrix"].SetValue(Matrix.Identity * matView * matProj);
 
 			//頂点定義　ポイントスプライト用
-			pointSpritespriteVertexDecl = new VertexDeclaration(VertexPositionSizeColor.VertexElements);
+			pointSpriteVertexDecl = new VertexDeclaration(VertexPositionSizeColor.VertexElements);
 			
-			for(int i=0;i<pointSpritespriteList.Length;i++){
+			for(int i=0;i<pointSpriteList.Length;i++){
 				// Each batch can hold 25000 vertices; drawPointSprite does no bounds check, so
 				// more points than this in one frame in a single batch will throw.
-				pointSpritespriteList[i] = new VertexPositionSizeColor[2500 * 10];
+				pointSpriteList[i] = new VertexPositionSizeColor[2500 * 10];
 			}
 			// MonoGame has no point sprites, so each point is drawn as a quad of two triangles.
 			pointSpriteQuads = new VertexPositionColorTexture[2500 * 10 * 6];
@@ -107,7 +107,7 @@ namespace drarira.graphics{
 		// Expands the points of batch i into quads of PointSize pixels and returns their count.
 		private static int buildQuads(int i){
 			for(int p = 0; p < listCnt[i]; p++){
-				VertexPositionSizeColor v = pointSpritespriteList[i][p];
+				VertexPositionSizeColor v = pointSpriteList[i][p];
 				for(int c = 0; c < 6; c++){
 					pointSpriteQuads[p * 6 + c] = new VertexPositionColorTexture(
 						new Vector3(v.Position.X + quadCorners[c].X * v.PointSize * pixelX,
@@ -122,7 +122,7 @@ namespace drarira.graphics{
 		*	Beginメソッド
 		**********************************************************/
 		public static void begin(bool alpha){
-			viewportSizePram.SetValue(
+			viewportSizeParam.SetValue(
 				new Vector2(GameManager.screenWidth, GameManager.screenHeight));
 			transParam.SetValue(Matrix.CreateOrthographicOffCenter(0, GameManager.screenWidth, GameManager.screenHeight, 0, 0, 1));
 			// The effect is handed to the batch, which applies it when the deferred batch is flushed.
@@ -239,14 +239,14 @@ namespace drarira.graphics{
 				// each vertex.
 				pointSpritesColorParam.SetValue(
 						new Vector4(
-						(float)((float)pointSpritespriteColorList[i].R / 255.0f),
-						(float)((float)pointSpritespriteColorList[i].G / 255.0f),
-						(float)((float)pointSpritespriteColorList[i].B / 255.0f),
+						(float)((float)pointSpriteColorList[i].R / 255.0f),
+						(float)((float)pointSpriteColorList[i].G / 255.0f),
+						(float)((float)pointSpriteColorList[i].B / 255.0f),
 						0.0f
 					)
 				);
 
-				pointSpritesTexParam.SetValue(pointSpritespriteTexList[i]);
+				pointSpritesTexParam.SetValue(pointSpriteTexList[i]);
 				pointSpritesEffect.CurrentTechnique.Passes[0].Apply();
 				GameManager.graphicsDevice.DrawUserPrimitives<VertexPositionColorTexture>
 					(PrimitiveType.TriangleList, pointSpriteQuads, 0, buildQuads(i));
@@ -255,25 +255,25 @@ namespace drarira.graphics{
 			GameManager.graphicsDevice.BlendState = BlendState.NonPremultiplied;
 			// Textures are cleared each frame, so the matching in drawPointSprite starts over on
 			// the next frame.
-			for (int i = 0; i < pointSpritespriteTexList.Length; i++) {
-				pointSpritespriteTexList[i] = null;
+			for (int i = 0; i < pointSpriteTexList.Length; i++) {
+				pointSpriteTexList[i] = null;
 			}
 		}
 
 		public static void drawPointSprite(Texture2D tex, float x, float y, float size, byte r, byte g, byte b) {
-			for(int j=0;j<pointSpritespriteTexList.Length;j++){
+			for(int j=0;j<pointSpriteTexList.Length;j++){
 				// A point joins the first batch whose texture and RGB match, or else the first
 				// empty batch; when all 25 are taken by other combinations, the point is dropped.
-				if (listCnt[j] == 0 || (pointSpritespriteTexList[j] == tex 
-						&& pointSpritespriteColorList[j].R == r
-						&& pointSpritespriteColorList[j].G == g
-						&& pointSpritespriteColorList[j].B == b)) {
-					pointSpritespriteList[j][listCnt[j]].Position.X = (float)(originX + x * pixelX);
-					pointSpritespriteList[j][listCnt[j]].Position.Y = -(float)(originY + y * pixelY);
-					pointSpritespriteList[j][listCnt[j]].Position.Z = 0f;
-					pointSpritespriteList[j][listCnt[j]].PointSize = size;
-					pointSpritespriteColorList[j] = new Color(r, g, b, (byte)255);
-					pointSpritespriteTexList[j] = tex;
+				if (listCnt[j] == 0 || (pointSpriteTexList[j] == tex 
+						&& pointSpriteColorList[j].R == r
+						&& pointSpriteColorList[j].G == g
+						&& pointSpriteColorList[j].B == b)) {
+					pointSpriteList[j][listCnt[j]].Position.X = (float)(originX + x * pixelX);
+					pointSpriteList[j][listCnt[j]].Position.Y = -(float)(originY + y * pixelY);
+					pointSpriteList[j][listCnt[j]].Position.Z = 0f;
+					pointSpriteList[j][listCnt[j]].PointSize = size;
+					pointSpriteColorList[j] = new Color(r, g, b, (byte)255);
+					pointSpriteTexList[j] = tex;
 					listCnt[j]++;
 					break;
 				}
