@@ -239,9 +239,9 @@ namespace drarira.graphics{
 				// each vertex.
 				pointSpritesColorParam.SetValue(
 						new Vector4(
-						(float)((float)pointSpriteColorList[i].R / 255.0f),
-						(float)((float)pointSpriteColorList[i].G / 255.0f),
-						(float)((float)pointSpriteColorList[i].B / 255.0f),
+						pointSpriteColorList[i].R / 255.0f,
+						pointSpriteColorList[i].G / 255.0f,
+						pointSpriteColorList[i].B / 255.0f,
 						0.0f
 					)
 				);
@@ -268,8 +268,8 @@ namespace drarira.graphics{
 						&& pointSpriteColorList[j].R == r
 						&& pointSpriteColorList[j].G == g
 						&& pointSpriteColorList[j].B == b)) {
-					pointSpriteList[j][listCnt[j]].Position.X = (float)(originX + x * pixelX);
-					pointSpriteList[j][listCnt[j]].Position.Y = -(float)(originY + y * pixelY);
+					pointSpriteList[j][listCnt[j]].Position.X = originX + x * pixelX;
+					pointSpriteList[j][listCnt[j]].Position.Y = -(originY + y * pixelY);
 					pointSpriteList[j][listCnt[j]].Position.Z = 0f;
 					pointSpriteList[j][listCnt[j]].PointSize = size;
 					pointSpriteColorList[j] = new Color(r, g, b, (byte)255);
