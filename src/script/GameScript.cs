@@ -99,7 +99,7 @@ namespace drarira.script
 				return int.Parse(s);
 			}
 			catch (Exception) {
-				return (int)0;
+				return 0;
 			}
 		}
 		
@@ -108,7 +108,7 @@ namespace drarira.script
 				return float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
 			}
 			catch (Exception) {
-				return (float)0.0;
+				return 0.0f;
 			}
 		}
 	}
