@@ -14,9 +14,9 @@ namespace drarira.util
         private static Dictionary<string, StopWatch> map = new Dictionary<string, StopWatch>();
 
         private string name;   //名前
-        private long totalTime = 0x00;   //合計時間
+        private long totalTime = 0;   //合計時間
         private long startTime;   //計測開始時間
-        private int intervalCnt = 0x00;   //カウンタ
+        private int intervalCnt = 0;   //カウンタ
 
         /**
          * @param name
