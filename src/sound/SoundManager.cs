@@ -62,8 +62,7 @@ namespace drarira.sound
 			playSEList.Clear();
 			
 			if (fadeOutingFlag) {
-				AudioCategory ac = audioEngine.GetCategory("Sound");
-				ac.SetVolume(nowFadeOutVol);
+				audioEngine.GetCategory("Sound").SetVolume(nowFadeOutVol);
 				nowFadeOutVol -= 0.02f;
 				if (nowFadeOutVol <= 0 || soundCue.IsStopped) {
 					fadeOutingFlag = false;
