@@ -12,7 +12,7 @@ namespace drarira.game_object.danmaku
     /// </summary>
     public class DanmakuInfo
     {
-        private const int CHACE_SIZE = 100;
+        private const int CACHE_SIZE = 100;
         private static bool cacheFirst = true;
         private static Stack<DanmakuInfo> cache = new Stack<DanmakuInfo>();
         private static List<DanmakuInfo> instanceList = new List<DanmakuInfo>();
@@ -55,7 +55,7 @@ namespace drarira.game_object.danmaku
             if (cacheFirst)
             {
                 cacheFirst = false;
-                for (int i = 0; i < CHACE_SIZE; i++)
+                for (int i = 0; i < CACHE_SIZE; i++)
                 {
                     DanmakuInfo info = new DanmakuInfo();
                     info.init();
@@ -68,7 +68,7 @@ namespace drarira.game_object.danmaku
         {
             DanmakuInfo info;
             // When the pool is empty a new instance is made, so create() never fails. Later
-            // dispose() calls grow the pool past CHACE_SIZE.
+            // dispose() calls grow the pool past CACHE_SIZE.
             if (cache.Count != 0)
             {
                 info = cache.Pop();
