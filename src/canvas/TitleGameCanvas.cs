@@ -135,9 +135,9 @@ namespace drarira.canvas
                 tama_oldPos[i] = new Vector3[5] { new Vector3(), new Vector3(), new Vector3(), new Vector3(), new Vector3() };
             }
 
-            if (ShootingInfo.gameMode == 1)
+            if (ShootingInfo.gameMode == ShootingInfo.MODE_REPLAY)
             {
-                ShootingInfo.gameMode = 0;
+                ShootingInfo.gameMode = ShootingInfo.MODE_NORMAL;
 
                 animationCnt = 231;
 
@@ -164,9 +164,9 @@ namespace drarira.canvas
 
                 stageSelectIndex = ShootingInfo.replayStageIndex;
             }
-            else if (ShootingInfo.gameMode == 2)
+            else if (ShootingInfo.gameMode == ShootingInfo.MODE_PRACTICE)
             {
-                ShootingInfo.gameMode = 0;
+                ShootingInfo.gameMode = ShootingInfo.MODE_NORMAL;
 
                 animationCnt = 231;
 
@@ -401,25 +401,25 @@ namespace drarira.canvas
                     {
 
                         SoundManager.playSE("cursorSelectExe", true);
-                        int ptype = 0;
+                        int ptype = ShootingInfo.TYPE_A;
 
                         if (configSelectIndex == 0)
                         {
-                            ptype = 0;
+                            ptype = ShootingInfo.TYPE_A;
                         }
                         else if (configSelectIndex == 1)
                         {
-                            ptype = 1;
+                            ptype = ShootingInfo.TYPE_B;
                         }
 
                         if (practiceStartFlag)
                         {
-                            ShootingInfo.initStageData(ptype, 2, practiceStage, practiceElementPow);
+                            ShootingInfo.initStageData(ptype, ShootingInfo.MODE_PRACTICE, practiceStage, practiceElementPow);
                             GameManager.next(new ShootingGameCanvas(), "");
                         }
                         else
                         {
-                            ShootingInfo.initStageData(ptype, 0, 0, 0);
+                            ShootingInfo.initStageData(ptype, ShootingInfo.MODE_NORMAL, 0, 0);
                             GameManager.next(new ShootingGameCanvas(), "");
                         }
 
@@ -915,7 +915,7 @@ namespace drarira.canvas
                             ShootingInfo.replayPage = replayPage;
                             ShootingInfo.replayStageIndex = stageSelectIndex;
 
-                            ShootingInfo.initStageData(ShootingInfo.replayData.playerType, 1, stageSelectIndex + 1, 0);
+                            ShootingInfo.initStageData(ShootingInfo.replayData.playerType, ShootingInfo.MODE_REPLAY, stageSelectIndex + 1, 0);
                             GameManager.next(new ShootingGameCanvas(), "");
 
                         }
@@ -1641,10 +1641,10 @@ namespace drarira.canvas
                             string stage = "";
                             switch (ShootingInfo.replayIndexData[replayPageNo].playerType)
                             {
-                                case 0:
+                                case ShootingInfo.TYPE_A:
                                     pType = "A";
                                     break;
-                                case 1:
+                                case ShootingInfo.TYPE_B:
                                     pType = "B";
                                     break;
                                 default:
@@ -1715,10 +1715,10 @@ namespace drarira.canvas
                     string pType = "";
                     switch (ShootingInfo.replayData.playerType)
                     {
-                        case 0:
+                        case ShootingInfo.TYPE_A:
                             pType = "A";
                             break;
-                        case 1:
+                        case ShootingInfo.TYPE_B:
                             pType = "B";
                             break;
                         default:
