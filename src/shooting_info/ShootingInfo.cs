@@ -147,7 +147,7 @@ namespace drarira.shooting_info
 			if (! fileFlag) {
 				saveInfo = new ShootingSaveInfo();
 				
-				for (int i = 0; i < 10; i++) {
+				for (int i = 0; i < ShootingSaveInfo.HI_SCORE_MAX; i++) {
 					saveInfo.hiScoreName[i] = "CPU     ";
 					saveInfo.hiScore[i] = 1000000L - i * 100000L;
 					saveInfo.hiElementPow[i] = 0L;
@@ -388,7 +388,7 @@ namespace drarira.shooting_info
 		
 		public static void input() {
 			InputInfoBuffer iib = InputManager.buff;
-			byte ii = (byte) 0x00;
+			byte ii = 0x00;
 			if (iib.u) {ii |= 0x01;}
 			if (iib.d) {ii |= 0x02;}
 			if (iib.l) {ii |= 0x04;}
