@@ -172,7 +172,7 @@ namespace drarira.shooting_info
 			}
 		}
 		
-		public static void initStageData(int _playerType, int _gameMode, int replayStage, long _elementPow) {
+		public static void initStageData(int _playerType, int _gameMode, int startStage, long _elementPow) {
 			stage = 0;
 			score = 0L;
 			beforeOne1UpScore = 0L;
@@ -226,7 +226,7 @@ namespace drarira.shooting_info
 			
 			gameMode = _gameMode;
 			if (gameMode == MODE_REPLAY) {
-				stage = replayStage - 1;
+				stage = startStage - 1;
 				score = replayData.score[stage];
 				beforeOne1UpScore = replayData.beforeOne1UpScore[stage];
 				player = replayData.player[stage];
@@ -245,7 +245,7 @@ namespace drarira.shooting_info
 				return;
 			}
 			if (gameMode == MODE_PRACTICE) {
-				stage = replayStage - 1;
+				stage = startStage - 1;
 				elementPow = _elementPow;
 				for (int i = 0; i < 5; i++) {
 					replayData.inputLog[i].Clear();
