@@ -820,7 +820,7 @@ namespace drarira.canvas
                     }
                     else
                     {
-                        bool replayDateFlag = false;
+                        bool replayDataFlag = false;
                         replayNo = replayPage * 10 + configSelectIndex;
 
                         try
@@ -835,7 +835,7 @@ namespace drarira.canvas
                                 file.Close();
 
                                 ShootingInfo.replayData = readData;
-                                replayDateFlag = true;
+                                replayDataFlag = true;
                             }
 
                         }
@@ -844,7 +844,7 @@ namespace drarira.canvas
 
                         }
 
-                        if (replayDateFlag)
+                        if (replayDataFlag)
                         {
                             SoundManager.playSE("cursorSelectExe", true);
                             mode = REPLAY_STAGE;
