@@ -140,8 +140,7 @@ namespace drarira.canvas
             InputManager.replayInputInfo.clear();
             ShootingInfo.replayIndex = 0;
 
-            string[] lines = readLines("stage" + ShootingInfo.stage + ".csv");
-            script = new GameScript(lines);
+            script = new GameScript(readLines("stage" + ShootingInfo.stage + ".csv"));
             frame = 0;
 
             ShootingInfo.bossTalkScripts = readLines("talk" + ShootingInfo.stage + ".txt");

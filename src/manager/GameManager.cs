@@ -242,8 +242,7 @@ namespace drarira.manager{
 
             // Loading runs off the game-loop thread so the loading screen keeps animating. Every
             // static it touches is also read by action and paint without locking.
-            System.Threading.Thread thread = new System.Threading.Thread(GameManager.runInit);
-            thread.Start();
+            new System.Threading.Thread(GameManager.runInit).Start();
         }
 
         /// <summary>
