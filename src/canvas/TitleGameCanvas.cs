@@ -1206,7 +1206,7 @@ namespace drarira.canvas
                   GameManager.screenWidth / 2, 560,
                   255, 255, 255, 255, 1.5f, 1);
 
-                Sprite3D.drawString("Ver.1.0.2",
+                Sprite3D.drawString("Ver." + GameManager.VERSION,
                   800 - 10, 590,
                   255, 255, 255, 255, 1f, 2);
 
