@@ -525,27 +525,27 @@ namespace drarira.canvas
             fill(white, GameManager.x + GameManager.width, 0, 800, 600, 30, 30, 60, 255);
 
             float hx = GameManager.x + GameManager.width + 20;
-            Sprite3D.drawString("HiScore", hx, 40, 0);
-            Sprite3D.drawString(string.Format("{0:D13}", ShootingInfo.viewHiscore), hx + 40, 70, 0);
-            Sprite3D.drawString("Score", hx, 110, 0);
-            Sprite3D.drawString(string.Format("{0:D13}", ShootingInfo.score), hx + 40, 140, 0);
-            Sprite3D.drawString("Player  " + ShootingInfo.player, hx, 190, 0);
-            Sprite3D.drawString("Bomb    " + ShootingInfo.bomb, hx, 220, 0);
-            Sprite3D.drawString("Magic", hx, 260, 0);
+            Sprite3D.drawString("HiScore", hx, 40, Sprite3D.LEFT);
+            Sprite3D.drawString(string.Format("{0:D13}", ShootingInfo.viewHiscore), hx + 40, 70, Sprite3D.LEFT);
+            Sprite3D.drawString("Score", hx, 110, Sprite3D.LEFT);
+            Sprite3D.drawString(string.Format("{0:D13}", ShootingInfo.score), hx + 40, 140, Sprite3D.LEFT);
+            Sprite3D.drawString("Player  " + ShootingInfo.player, hx, 190, Sprite3D.LEFT);
+            Sprite3D.drawString("Bomb    " + ShootingInfo.bomb, hx, 220, Sprite3D.LEFT);
+            Sprite3D.drawString("Magic", hx, 260, Sprite3D.LEFT);
             fill(white, hx + 80, 252, 160, 16, 80, 80, 80, 255);
             fill(white, hx + 80, 252, 160 * Math.Min(ShootingInfo.magic, 100) / 100, 16,
                 ShootingInfo.magic >= 100 ? (byte)255 : (byte)100, 100, 255, 255);
-            Sprite3D.drawString("Level   " + ShootingInfo.level, hx, 300, 0);
-            Sprite3D.drawString("Element", hx, 340, 0);
-            Sprite3D.drawString(string.Format("{0:D13}", ShootingInfo.elementPow), hx + 40, 370, 0);
-            Sprite3D.drawString("Stage   " + Math.Min(ShootingInfo.stage, 5), hx, 420, 0);
+            Sprite3D.drawString("Level   " + ShootingInfo.level, hx, 300, Sprite3D.LEFT);
+            Sprite3D.drawString("Element", hx, 340, Sprite3D.LEFT);
+            Sprite3D.drawString(string.Format("{0:D13}", ShootingInfo.elementPow), hx + 40, 370, Sprite3D.LEFT);
+            Sprite3D.drawString("Stage   " + Math.Min(ShootingInfo.stage, 5), hx, 420, Sprite3D.LEFT);
             if (ShootingInfo.gameMode == ShootingInfo.MODE_REPLAY)
             {
-                Sprite3D.drawString("Replay  x" + ShootingInfo.replayPlaySpeed, hx, 460, 0);
+                Sprite3D.drawString("Replay  x" + ShootingInfo.replayPlaySpeed, hx, 460, Sprite3D.LEFT);
             }
             else if (ShootingInfo.gameMode == ShootingInfo.MODE_PRACTICE)
             {
-                Sprite3D.drawString("Practice", hx, 460, 0);
+                Sprite3D.drawString("Practice", hx, 460, Sprite3D.LEFT);
             }
 
             bool bossHud = ShootingInfo.bossFlag && ShootingInfo.boss != null && ShootingInfo.boss.liveFlag
@@ -554,20 +554,20 @@ namespace drarira.canvas
             {
                 float rate = MathHelper.Clamp((float)ShootingInfo.boss.hp / ShootingInfo.bossMaxHp, 0, 1);
                 fill(white, GameManager.x + 40, GameManager.y + 8, 380 * rate, 8, 255, 60, 60, 220);
-                Sprite3D.drawString("" + ShootingInfo.bossHpStock, GameManager.x + 20, GameManager.y + 12, 1);
+                Sprite3D.drawString("" + ShootingInfo.bossHpStock, GameManager.x + 20, GameManager.y + 12, Sprite3D.CENTER);
                 Sprite3D.drawString(string.Format("{0:D2}", Math.Max(ShootingInfo.bossTime, 0) / 60),
-                    GameManager.x + GameManager.width - 10, GameManager.y + 12, 2);
+                    GameManager.x + GameManager.width - 10, GameManager.y + 12, Sprite3D.RIGHT);
             }
 
             if (ShootingInfo.clearCount > 0)
             {
                 float cx = GameManager.x + GameManager.width / 2;
-                Sprite3D.drawString("STAGE CLEAR", cx, 200, 255, 255, 255, 255, 2, 1);
-                Sprite3D.drawString("Element  " + ShootingInfo.stageElementPow, cx, 260, 1);
-                Sprite3D.drawString("Enemy    " + ShootingInfo.enemyBusterCount + " / " + ShootingInfo.enemyCount, cx, 290, 1);
+                Sprite3D.drawString("STAGE CLEAR", cx, 200, 255, 255, 255, 255, 2, Sprite3D.CENTER);
+                Sprite3D.drawString("Element  " + ShootingInfo.stageElementPow, cx, 260, Sprite3D.CENTER);
+                Sprite3D.drawString("Enemy    " + ShootingInfo.enemyBusterCount + " / " + ShootingInfo.enemyCount, cx, 290, Sprite3D.CENTER);
                 if (ShootingInfo.nomissFlag)
                 {
-                    Sprite3D.drawString("No Miss", cx, 320, 255, 255, 0, 255, 1, 1);
+                    Sprite3D.drawString("No Miss", cx, 320, 255, 255, 0, 255, 1, Sprite3D.CENTER);
                 }
             }
             Sprite3D.end();
@@ -593,29 +593,29 @@ namespace drarira.canvas
                 if (state == PAUSE || state == CONTINUE)
                 {
                     Sprite3D.drawString(state == PAUSE ? "PAUSE" : "CONTINUE? (" + ShootingInfo.nowContinueCount + ")",
-                        cx, 220, 255, 255, 255, 255, 2, 1);
+                        cx, 220, 255, 255, 255, 255, 2, Sprite3D.CENTER);
                     fill(white, GameManager.x, 300 + 40 * selectIndex - 15, GameManager.width, 30, 255, 0, 0, 150);
-                    Sprite3D.drawString(state == PAUSE ? "Resume" : "Yes", cx, 300, 255, 255, 255, 255, 1.5f, 1);
-                    Sprite3D.drawString(state == PAUSE ? "Title" : "No", cx, 340, 255, 255, 255, 255, 1.5f, 1);
+                    Sprite3D.drawString(state == PAUSE ? "Resume" : "Yes", cx, 300, 255, 255, 255, 255, 1.5f, Sprite3D.CENTER);
+                    Sprite3D.drawString(state == PAUSE ? "Title" : "No", cx, 340, 255, 255, 255, 255, 1.5f, Sprite3D.CENTER);
                 }
                 else
                 {
-                    Sprite3D.drawString(resultMsg, cx, 120, 255, 255, 255, 255, 2, 1);
-                    Sprite3D.drawString("Score " + string.Format("{0:D13}", ShootingInfo.score), cx, 170, 1);
+                    Sprite3D.drawString(resultMsg, cx, 120, 255, 255, 255, 255, 2, Sprite3D.CENTER);
+                    Sprite3D.drawString("Score " + string.Format("{0:D13}", ShootingInfo.score), cx, 170, Sprite3D.CENTER);
                     if (state == NAME)
                     {
                         Sprite3D.drawString(slot == -1 ? "Rank " + ShootingInfo.getHiscoreRanking() + "  Enter Your Name"
-                            : "Replay " + string.Format("{0:D2}", slot) + "  Enter Its Name", cx, 250, 1);
+                            : "Replay " + string.Format("{0:D2}", slot) + "  Enter Its Name", cx, 250, Sprite3D.CENTER);
                         float nx = cx - 26 * 6;
                         fill(white, nx + 26 * (namePos < 8 ? namePos : 9), 298, namePos < 8 ? 26 : 78, 44, 255, 0, 0, 150);
-                        Sprite3D.drawString(new string(name) + " END", nx, 320, 255, 255, 255, 255, 2, 0);
+                        Sprite3D.drawString(new string(name) + " END", nx, 320, 255, 255, 255, 255, 2, Sprite3D.LEFT);
                     }
                     else
                     {
                         ReplayIndexData index = ShootingInfo.replayIndexData[slot];
-                        Sprite3D.drawString("Save Replay?  (Shot2: No)", cx, 250, 1);
+                        Sprite3D.drawString("Save Replay?  (Shot2: No)", cx, 250, Sprite3D.CENTER);
                         Sprite3D.drawString("< " + string.Format("{0:D2}", slot) + " " + (index.use ? index.name : "NO DATA ") + " >",
-                            cx, 320, 255, 255, 255, 255, 1.5f, 1);
+                            cx, 320, 255, 255, 255, 255, 1.5f, Sprite3D.CENTER);
                     }
                 }
                 Sprite3D.end();

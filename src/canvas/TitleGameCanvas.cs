@@ -1098,27 +1098,27 @@ namespace drarira.canvas
 
                     Sprite3D.drawString("Start",
                       GameManager.screenWidth / 2, 360,
-                      255, 255, 255, menuAlpha, 1.5f, 1);
+                      255, 255, 255, menuAlpha, 1.5f, Sprite3D.CENTER);
 
                     Sprite3D.drawString("Practice",
                       GameManager.screenWidth / 2, 400,
-                      255, 255, 255, menuAlpha, 1.5f, 1);
+                      255, 255, 255, menuAlpha, 1.5f, Sprite3D.CENTER);
 
                     Sprite3D.drawString("Replay",
                       GameManager.screenWidth / 2, 440,
-                      255, 255, 255, menuAlpha, 1.5f, 1);
+                      255, 255, 255, menuAlpha, 1.5f, Sprite3D.CENTER);
 
                     Sprite3D.drawString("Ranking",
                       GameManager.screenWidth / 2, 480,
-                      255, 255, 255, menuAlpha, 1.5f, 1);
+                      255, 255, 255, menuAlpha, 1.5f, Sprite3D.CENTER);
 
                     Sprite3D.drawString("Config",
                       GameManager.screenWidth / 2, 520,
-                      255, 255, 255, menuAlpha, 1.5f, 1);
+                      255, 255, 255, menuAlpha, 1.5f, Sprite3D.CENTER);
 
                     Sprite3D.drawString("Exit",
                       GameManager.screenWidth / 2, 560,
-                      255, 255, 255, menuAlpha, 1.5f, 1);
+                      255, 255, 255, menuAlpha, 1.5f, Sprite3D.CENTER);
 
                 }
             }
@@ -1184,31 +1184,31 @@ namespace drarira.canvas
 
                 Sprite3D.drawString("Start",
                   GameManager.screenWidth / 2, 360,
-                  255, 255, 255, 255, 1.5f, 1);
+                  255, 255, 255, 255, 1.5f, Sprite3D.CENTER);
 
                 Sprite3D.drawString("Practice",
                   GameManager.screenWidth / 2, 400,
-                  255, 255, 255, 255, 1.5f, 1);
+                  255, 255, 255, 255, 1.5f, Sprite3D.CENTER);
 
                 Sprite3D.drawString("Replay",
                   GameManager.screenWidth / 2, 440,
-                  255, 255, 255, 255, 1.5f, 1);
+                  255, 255, 255, 255, 1.5f, Sprite3D.CENTER);
 
                 Sprite3D.drawString("Ranking",
                   GameManager.screenWidth / 2, 480,
-                  255, 255, 255, 255, 1.5f, 1);
+                  255, 255, 255, 255, 1.5f, Sprite3D.CENTER);
 
                 Sprite3D.drawString("Config",
                   GameManager.screenWidth / 2, 520,
-                  255, 255, 255, 255, 1.5f, 1);
+                  255, 255, 255, 255, 1.5f, Sprite3D.CENTER);
 
                 Sprite3D.drawString("Exit",
                   GameManager.screenWidth / 2, 560,
-                  255, 255, 255, 255, 1.5f, 1);
+                  255, 255, 255, 255, 1.5f, Sprite3D.CENTER);
 
                 Sprite3D.drawString("Ver." + GameManager.VERSION,
                   800 - 10, 590,
-                  255, 255, 255, 255, 1f, 2);
+                  255, 255, 255, 255, 1f, Sprite3D.RIGHT);
 
                 if (mode == CONFIG)
                 {
@@ -1236,7 +1236,7 @@ namespace drarira.canvas
 
                         Sprite3D.drawString("Screen Mode",
                           50, 50,
-                          255, 255, 255, 255, 1.5f, 0);
+                          255, 255, 255, 255, 1.5f, Sprite3D.LEFT);
 
                         byte cR, cG, cB;
 
@@ -1255,7 +1255,7 @@ namespace drarira.canvas
 
                         Sprite3D.drawString("Window",
                           380, 50,
-                          cR, cG, cB, 255, 1.5f, 0);
+                          cR, cG, cB, 255, 1.5f, Sprite3D.LEFT);
 
                         if (!ShootingInfo.saveInfo.windowMode)
                         {
@@ -1272,11 +1272,11 @@ namespace drarira.canvas
 
                         Sprite3D.drawString("FullScreen",
                           530, 50,
-                          cR, cG, cB, 255, 1.5f, 0);
+                          cR, cG, cB, 255, 1.5f, Sprite3D.LEFT);
 
                         Sprite3D.drawString("Boss Talk",
                           50, 50 + 40,
-                          255, 255, 255, 255, 1.5f, 0);
+                          255, 255, 255, 255, 1.5f, Sprite3D.LEFT);
 
                         if (ShootingInfo.saveInfo.bossTalk)
                         {
@@ -1293,7 +1293,7 @@ namespace drarira.canvas
 
                         Sprite3D.drawString("On",
                           380, 50 + 40,
-                          cR, cG, cB, 255, 1.5f, 0);
+                          cR, cG, cB, 255, 1.5f, Sprite3D.LEFT);
 
                         if (!ShootingInfo.saveInfo.bossTalk)
                         {
@@ -1310,59 +1310,59 @@ namespace drarira.canvas
 
                         Sprite3D.drawString("Off",
                           530, 50 + 40,
-                          cR, cG, cB, 255, 1.5f, 0);
+                          cR, cG, cB, 255, 1.5f, Sprite3D.LEFT);
 
                         Sprite3D.drawString("Key Config",
                           50, 130,
-                          255, 255, 255, 255, 1.5f, 0);
+                          255, 255, 255, 255, 1.5f, Sprite3D.LEFT);
 
                         Sprite3D.drawString("Shot1",
                           380, 130,
-                          255, 255, 255, 255, 1.5f, 0);
+                          255, 255, 255, 255, 1.5f, Sprite3D.LEFT);
 
                         Sprite3D.drawString("Button_" + ShootingInfo.saveInfo.keyConfigB1,
                           530, 130,
-                          255, 255, 255, 255, 1.5f, 0);
+                          255, 255, 255, 255, 1.5f, Sprite3D.LEFT);
 
                         Sprite3D.drawString("Shot2",
                           380, 170,
-                          255, 255, 255, 255, 1.5f, 0);
+                          255, 255, 255, 255, 1.5f, Sprite3D.LEFT);
 
                         Sprite3D.drawString("Button_" + ShootingInfo.saveInfo.keyConfigB2,
                           530, 170,
-                          255, 255, 255, 255, 1.5f, 0);
+                          255, 255, 255, 255, 1.5f, Sprite3D.LEFT);
 
                         Sprite3D.drawString("Magic",
                           380, 210,
-                          255, 255, 255, 255, 1.5f, 0);
+                          255, 255, 255, 255, 1.5f, Sprite3D.LEFT);
 
                         Sprite3D.drawString("Button_" + ShootingInfo.saveInfo.keyConfigB3,
                           530, 210,
-                          255, 255, 255, 255, 1.5f, 0);
+                          255, 255, 255, 255, 1.5f, Sprite3D.LEFT);
 
                         Sprite3D.drawString("Bomb",
                           380, 250,
-                          255, 255, 255, 255, 1.5f, 0);
+                          255, 255, 255, 255, 1.5f, Sprite3D.LEFT);
 
                         Sprite3D.drawString("Button_" + ShootingInfo.saveInfo.keyConfigB4,
                           530, 250,
-                          255, 255, 255, 255, 1.5f, 0);
+                          255, 255, 255, 255, 1.5f, Sprite3D.LEFT);
 
                         Sprite3D.drawString("Pause",
                           380, 290,
-                          255, 255, 255, 255, 1.5f, 0);
+                          255, 255, 255, 255, 1.5f, Sprite3D.LEFT);
 
                         Sprite3D.drawString("Button_" + ShootingInfo.saveInfo.keyConfigB5,
                           530, 290,
-                          255, 255, 255, 255, 1.5f, 0);
+                          255, 255, 255, 255, 1.5f, Sprite3D.LEFT);
 
                         Sprite3D.drawString("Setting Reset",
                           50, 330,
-                          255, 255, 255, 255, 1.5f, 0);
+                          255, 255, 255, 255, 1.5f, Sprite3D.LEFT);
 
                         Sprite3D.drawString("Exit",
                           50, 370,
-                          255, 255, 255, 255, 1.5f, 0);
+                          255, 255, 255, 255, 1.5f, Sprite3D.LEFT);
 
                         if (configSelectIndex == 0)
                         {
@@ -1416,15 +1416,15 @@ namespace drarira.canvas
 
                         Sprite3D.drawString("TYPE A",
                           50, 50,
-                          255, 255, 255, 255, 1.5f, 0);
+                          255, 255, 255, 255, 1.5f, Sprite3D.LEFT);
 
                         Sprite3D.drawString("TYPE B",
                           50, 50 + 40,
-                          255, 255, 255, 255, 1.5f, 0);
+                          255, 255, 255, 255, 1.5f, Sprite3D.LEFT);
 
                         Sprite3D.drawString("Back",
                           50, 50 + 80,
-                          255, 255, 255, 255, 1.5f, 0);
+                          255, 255, 255, 255, 1.5f, Sprite3D.LEFT);
 
                         if (configSelectIndex == 0)
                         {
@@ -1461,11 +1461,11 @@ namespace drarira.canvas
 
                         Sprite3D.drawString("RANKING",
                           400, 50,
-                          255, 255, 255, 255, 1.5f, 1);
+                          255, 255, 255, 255, 1.5f, Sprite3D.CENTER);
 
                         Sprite3D.drawString("Rank   Name       Score        Element    Stage",
                           400, 100,
-                          255, 255, 255, 255, 1f, 1);
+                          255, 255, 255, 255, 1f, Sprite3D.CENTER);
 
                         for (int i = 0; i < ShootingInfo.saveInfo.hiScoreName.Length; i++)
                         {
@@ -1479,7 +1479,7 @@ namespace drarira.canvas
                                   "  ALL ",
 
                                   400, 130 + 40 * i,
-                                  255, 255, 255, 255, 1f, 1);
+                                  255, 255, 255, 255, 1f, Sprite3D.CENTER);
                             }
                             else
                             {
@@ -1491,13 +1491,13 @@ namespace drarira.canvas
                                   "   " + ShootingInfo.saveInfo.hiStage[i] + "  ",
 
                                   400, 130 + 40 * i,
-                                  255, 255, 255, 255, 1f, 1);
+                                  255, 255, 255, 255, 1f, Sprite3D.CENTER);
                             }
                         }
 
                         Sprite3D.drawString("Prease PUSH BUTTON to TITLE",
                           400, 560,
-                          255, 255, 255, 255, 1.5f, 1);
+                          255, 255, 255, 255, 1.5f, Sprite3D.CENTER);
 
                     }
                 }
@@ -1527,11 +1527,11 @@ namespace drarira.canvas
 
                     Sprite3D.drawString("Select Practice Stage",
                           400, 50,
-                          255, 255, 255, alpha, 1.5f, 1);
+                          255, 255, 255, alpha, 1.5f, Sprite3D.CENTER);
 
                     Sprite3D.drawString("Element",
                       470, 50 + 70,
-                      255, 255, 255, alpha, 1.5f, 1);
+                      255, 255, 255, alpha, 1.5f, Sprite3D.CENTER);
 
                     byte c;
 
@@ -1548,11 +1548,11 @@ namespace drarira.canvas
 
                         Sprite3D.drawString("Stage " + (i + 1),
                           50, 170 + 50 * i,
-                          c, c, c, alpha, 1.5f, 0);
+                          c, c, c, alpha, 1.5f, Sprite3D.LEFT);
 
                         Sprite3D.drawString(string.Format("{0:D13}", ((i == 0) ? (0) : ShootingInfo.practiceElementPow[i - 1])),
                           350, 170 + 50 * i,
-                          c, c, c, alpha, 1.5f, 0);
+                          c, c, c, alpha, 1.5f, Sprite3D.LEFT);
 
                         if (i != 0)
                         {
@@ -1566,7 +1566,7 @@ namespace drarira.canvas
                             }
                             Sprite3D.drawString("<",
                               300, 170 + 50 * i,
-                              c, c, c, alpha, 1.5f, 0);
+                              c, c, c, alpha, 1.5f, Sprite3D.LEFT);
 
                             if (ShootingInfo.practiceElementPow[i - 1] == ShootingInfo.saveInfo.maxClearElementPow[i - 1])
                             {
@@ -1579,17 +1579,17 @@ namespace drarira.canvas
 
                             Sprite3D.drawString(">",
                               630, 170 + 50 * i,
-                              c, c, c, alpha, 1.5f, 0);
+                              c, c, c, alpha, 1.5f, Sprite3D.LEFT);
                         }
                         else
                         {
                             c = 80;
                             Sprite3D.drawString("<",
                               300, 170 + 50 * i,
-                              c, c, c, alpha, 1.5f, 0);
+                              c, c, c, alpha, 1.5f, Sprite3D.LEFT);
                             Sprite3D.drawString(">",
                               630, 170 + 50 * i,
-                              c, c, c, alpha, 1.5f, 0);
+                              c, c, c, alpha, 1.5f, Sprite3D.LEFT);
                         }
 
                     }
@@ -1597,7 +1597,7 @@ namespace drarira.canvas
 
                     Sprite3D.drawString("Back",
                       50, 420,
-                      255, 255, 255, alpha, 1.5f, 0);
+                      255, 255, 255, alpha, 1.5f, Sprite3D.LEFT);
 
                 }
                 else if (mode == REPLAY)
@@ -1626,11 +1626,11 @@ namespace drarira.canvas
 
                     Sprite3D.drawString("Select Replay",
                           400, 50,
-                          255, 255, 255, alpha, 1.5f, 1);
+                          255, 255, 255, alpha, 1.5f, Sprite3D.CENTER);
 
                     Sprite3D.drawString("No         Name            Timestamp      Type Stage",
                       400, 100,
-                      255, 255, 255, alpha, 1f, 1);
+                      255, 255, 255, alpha, 1f, Sprite3D.CENTER);
 
                     for (int i = 0; i < 10; i++)
                     {
@@ -1675,7 +1675,7 @@ namespace drarira.canvas
                               pType + "   " + stage,
 
                               400, 130 + 40 * i,
-                              255, 255, 255, alpha, 1f, 1);
+                              255, 255, 255, alpha, 1f, Sprite3D.CENTER);
                         }
                         else
                         {
@@ -1683,7 +1683,7 @@ namespace drarira.canvas
                               string.Format("{0:D2}", replayPageNo) + "   NO DATA          ----/--/-- --:--:--           ",
 
                               400, 130 + 40 * i,
-                              255, 255, 255, alpha, 1f, 1);
+                              255, 255, 255, alpha, 1f, Sprite3D.CENTER);
 
                         }
 
@@ -1691,11 +1691,11 @@ namespace drarira.canvas
 
                     Sprite3D.drawString("BACK                                                ",
                       400, 530,
-                      255, 255, 255, alpha, 1f, 1);
+                      255, 255, 255, alpha, 1f, Sprite3D.CENTER);
 
                     Sprite3D.drawString("                                        < Page " + string.Format("{0:D2}", replayPage + 1)  +" >",
                       400, 570,
-                      255, 255, 255, alpha, 1f, 1);
+                      255, 255, 255, alpha, 1f, Sprite3D.CENTER);
 
                 }
                 else if (mode == REPLAY_STAGE)
@@ -1706,11 +1706,11 @@ namespace drarira.canvas
 
                     Sprite3D.drawString("Select Replay Stage",
                           400, 220,
-                          255, 255, 255, alpha, 1.5f, 1);
+                          255, 255, 255, alpha, 1.5f, Sprite3D.CENTER);
 
                     Sprite3D.drawString("No         Name            Timestamp      Type Stage",
                       400, 260,
-                      255, 255, 255, alpha, 1f, 1);
+                      255, 255, 255, alpha, 1f, Sprite3D.CENTER);
 
                     string pType = "";
                     switch (ShootingInfo.replayData.playerType)
@@ -1751,7 +1751,7 @@ namespace drarira.canvas
                         pType + "   " + stage,
 
                         400, 260 + 30,
-                        255, 255, 255, alpha, 1f, 1);
+                        255, 255, 255, alpha, 1f, Sprite3D.CENTER);
 
                     Sprite3D.drawImage(GameImageSourceMap.master.get("masterWhite").image,
                       GameManager.screenWidth / 2, 340 + 40 * stageSelectIndex,
@@ -1766,21 +1766,21 @@ namespace drarira.canvas
                         {
                             Sprite3D.drawString("Stage " + (i + 1),
                               100, 340 + 40 * i,
-                              255, 255, 255, alpha, 1.5f, 0);
+                              255, 255, 255, alpha, 1.5f, Sprite3D.LEFT);
                         }
                         else
                         {
 
                             Sprite3D.drawString("Stage " + (i + 1),
                               100, 340 + 40 * i,
-                              80, 80, 80, alpha, 1.5f, 0);
+                              80, 80, 80, alpha, 1.5f, Sprite3D.LEFT);
 
                         }
                     }
 
                     Sprite3D.drawString("Back",
                       100, 340 + 40 * 5,
-                      255, 255, 255, alpha, 1.5f, 0);
+                      255, 255, 255, alpha, 1.5f, Sprite3D.LEFT);
 
 
                 }

@@ -355,7 +355,7 @@ namespace drarira.manager{
                 // worker may be destroying one and initialising the other.
                 GameManager.graphicsDevice.Clear(Color.Black);
                 Sprite3D.begin(true);
-                Sprite3D.drawString("Now Loading",500,525,255,255,255,255,2,0);
+                Sprite3D.drawString("Now Loading",500,525,255,255,255,255,2,Sprite3D.LEFT);
                 Sprite3D.end();
                 ParticleEffect.paint();
 
