@@ -242,8 +242,7 @@ namespace drarira.manager{
 
             // Loading runs off the game-loop thread so the loading screen keeps animating. Every
             // static it touches is also read by action and paint without locking.
-            System.Threading.Thread thread = new System.Threading.Thread(GameManager.runInit);
-            thread.Start();
+            new System.Threading.Thread(GameManager.runInit).Start();
         }
 
         /// <summary>
@@ -356,7 +355,7 @@ namespace drarira.manager{
                 // worker may be destroying one and initialising the other.
                 GameManager.graphicsDevice.Clear(Color.Black);
                 Sprite3D.begin(true);
-                Sprite3D.drawString("Now Loading",500,525,255,255,255,255,2,0);
+                Sprite3D.drawString("Now Loading",500,525,255,255,255,255,2,Sprite3D.LEFT);
                 Sprite3D.end();
                 ParticleEffect.paint();
 

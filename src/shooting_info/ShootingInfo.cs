@@ -147,7 +147,7 @@ namespace drarira.shooting_info
 			if (! fileFlag) {
 				saveInfo = new ShootingSaveInfo();
 				
-				for (int i = 0; i < 10; i++) {
+				for (int i = 0; i < ShootingSaveInfo.HI_SCORE_MAX; i++) {
 					saveInfo.hiScoreName[i] = "CPU     ";
 					saveInfo.hiScore[i] = 1000000L - i * 100000L;
 					saveInfo.hiElementPow[i] = 0L;
@@ -172,7 +172,7 @@ namespace drarira.shooting_info
 			}
 		}
 		
-		public static void initStageData(int _playerType, int _gameMode, int replayStage, long _elementPow) {
+		public static void initStageData(int _playerType, int _gameMode, int startStage, long _elementPow) {
 			stage = 0;
 			score = 0L;
 			beforeOne1UpScore = 0L;
@@ -226,7 +226,7 @@ namespace drarira.shooting_info
 			
 			gameMode = _gameMode;
 			if (gameMode == MODE_REPLAY) {
-				stage = replayStage - 1;
+				stage = startStage - 1;
 				score = replayData.score[stage];
 				beforeOne1UpScore = replayData.beforeOne1UpScore[stage];
 				player = replayData.player[stage];
@@ -245,7 +245,7 @@ namespace drarira.shooting_info
 				return;
 			}
 			if (gameMode == MODE_PRACTICE) {
-				stage = replayStage - 1;
+				stage = startStage - 1;
 				elementPow = _elementPow;
 				for (int i = 0; i < 5; i++) {
 					replayData.inputLog[i].Clear();
@@ -388,7 +388,7 @@ namespace drarira.shooting_info
 		
 		public static void input() {
 			InputInfoBuffer iib = InputManager.buff;
-			byte ii = (byte) 0x00;
+			byte ii = 0x00;
 			if (iib.u) {ii |= 0x01;}
 			if (iib.d) {ii |= 0x02;}
 			if (iib.l) {ii |= 0x04;}
