@@ -1,4 +1,5 @@
 using Microsoft.Xna.Framework;
+using drarira.bounding;
 using drarira.game_object.image;
 using drarira.game_object.mover;
 using drarira.util;
@@ -25,7 +26,7 @@ namespace drarira.game_object
             info.pos.X = x;
             info.pos.Y = y;
 
-            info.bounding.div = 1;
+            info.bounding.div = Bounding.CIRCLE;
             info.bounding.r = 4;
 
             // A null mover leaves moverInfo untouched, so the bullet keeps whatever motion the
@@ -72,35 +73,35 @@ namespace drarira.game_object
 
             if (imageId == "playerBullet")
             {
-                info.bounding.div = 2;
+                info.bounding.div = Bounding.BOX;
                 info.bounding.w = 25;
                 info.bounding.h = 35;
             }
             else if (imageId == "playerBullet2" && attack == 1)
             {
-                info.bounding.div = 1;
+                info.bounding.div = Bounding.CIRCLE;
                 info.bounding.r = 17;
             }
             else if (imageId == "playerBullet2" && attack == 2)
             {
-                info.bounding.div = 1;
+                info.bounding.div = Bounding.CIRCLE;
                 info.bounding.r = 25;
             }
             else if (imageId == "playerBullet3" && attack == 1)
             {
-                info.bounding.div = 2;
+                info.bounding.div = Bounding.BOX;
                 info.bounding.w = 35;
                 info.bounding.h = 35;
             }
             else if (imageId == "playerBullet3" && attack == 3)
             {
-                info.bounding.div = 2;
+                info.bounding.div = Bounding.BOX;
                 info.bounding.w = 70;
                 info.bounding.h = 70;
             }
             else if (imageId == "hikaruMagicCircle")
             {
-                info.bounding.div = 1;
+                info.bounding.div = Bounding.CIRCLE;
                 info.bounding.r = 75;
 
                 // The magic circle image is drawn at quarter scale, so its radius-75 hitbox

@@ -352,7 +352,7 @@ namespace drarira.game_object
 
 			this.image = null;
 
-			bounding.div = 0;
+			bounding.div = Bounding.NONE;
 
 			foreach ( BoundingPos b in boundingPos ) { b.flag = false; }
 

@@ -1,4 +1,5 @@
 using Microsoft.Xna.Framework;
+using drarira.bounding;
 using drarira.game_object.image;
 using drarira.game_object.mover;
 using drarira.game_object.mover.d2;
@@ -27,7 +28,7 @@ namespace drarira.game_object
             info.pos.X = x;
             info.pos.Y = y;
 
-            info.bounding.div = 1;
+            info.bounding.div = Bounding.CIRCLE;
             info.bounding.r = 4;
 
             info.moverInfo = Util.setMoverInfo(BasicMover.create(d, s, a, aLimit), info);

@@ -1,4 +1,5 @@
 using Microsoft.Xna.Framework;
+using drarira.bounding;
 using drarira.game_object.image;
 using drarira.game_object.mover.d2;
 using drarira.shooting_info;
@@ -26,7 +27,7 @@ namespace drarira.game_object
             info.pos.X = x;
             info.pos.Y = y;
 
-            info.bounding.div = 3;
+            info.bounding.div = Bounding.ROTATE_BOX;
             info.bounding.r = d;
             info.bounding.w = 15;
             info.bounding.h = 4;

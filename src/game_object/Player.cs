@@ -1,5 +1,6 @@
 using System;
 using Microsoft.Xna.Framework;
+using drarira.bounding;
 using drarira.effect;
 using drarira.game_object.image;
 using drarira.game_object.mover.d2;
@@ -50,11 +51,11 @@ namespace drarira.game_object
             info.pos.X = GameManager.width / 2;
             info.pos.Y = 550;
 
-            info.bounding.div = 1; //バウンディングボックスの分割数
+            info.bounding.div = Bounding.CIRCLE; //バウンディングボックスの分割数
             info.bounding.r = 2.0f; //バウンディングボックスの幅
             info.s = 5f; //通常移動速度
 
-            info.kasuriBounding.div = 1; //掠りバウンディングボックスの分割数
+            info.kasuriBounding.div = Bounding.CIRCLE; //掠りバウンディングボックスの分割数
             info.kasuriBounding.r = 25f; //掠りバウンディングボックスの幅
             
             info.image = GameImage.create("hikaru");

@@ -1,4 +1,5 @@
 using System;
+using drarira.bounding;
 using drarira.game_object.image;
 using drarira.game_object.mover.d2;
 using drarira.sound;
@@ -94,7 +95,7 @@ namespace drarira.game_object
 
                     info.iVal[1] = 200;
 
-                    info.bounding.div = 3;
+                    info.bounding.div = Bounding.ROTATE_BOX;
                     info.bounding.r = info.iVal[2];
                     info.bounding.w = 10;
                     info.bounding.h = 4;
@@ -116,7 +117,7 @@ namespace drarira.game_object
 
                 if (info.fVal[0] > 8)
                 {
-                    info.bounding.div = 0;
+                    info.bounding.div = Bounding.NONE;
                     info.bounding.w = 0;
 
                     info.iVal[0] = 11;

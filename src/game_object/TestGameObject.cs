@@ -1,4 +1,5 @@
 using Microsoft.Xna.Framework;
+using drarira.bounding;
 using drarira.util;
 using drarira.game_object.image;
 using drarira.game_object.mover;
@@ -23,7 +24,7 @@ namespace drarira.game_object
             info.hp = 200;
             info.pos.X = 50;
             info.pos.Y = 50;
-            info.bounding.div = 2;
+            info.bounding.div = Bounding.BOX;
             info.bounding.w = 20;
             info.bounding.h = 40;
             // An empty Mover is created first, so the spline can be added to it and looped.
