@@ -110,18 +110,18 @@ namespace drarira.game_object
                     if (inputInfo.b2Press)
                     {
                         //キャラクやゲームによって速度を調整
-                        if (ShootingInfo.playerType == 0)
+                        if (ShootingInfo.playerType == ShootingInfo.TYPE_A)
                             info.s = 1f;
-                        else if (ShootingInfo.playerType == 1)
+                        else if (ShootingInfo.playerType == ShootingInfo.TYPE_B)
                             info.s = 1f;
                     }
                     else
                     {
                         // Only playerType 0 and 1 are handled; any other type keeps the speed it
                         // already has.
-                        if (ShootingInfo.playerType == 0)
+                        if (ShootingInfo.playerType == ShootingInfo.TYPE_A)
                             info.s = 8.0f;
-                        else if (ShootingInfo.playerType == 1)
+                        else if (ShootingInfo.playerType == ShootingInfo.TYPE_B)
                             info.s = 5f;
                     }
 
@@ -173,7 +173,7 @@ namespace drarira.game_object
                             SoundManager.playSE("player_bullet", true);
                             // Focused pattern for type 0: the shots stay close together (within
                             // ±14 pixels) and all fly at 270.
-                            if (ShootingInfo.playerType == 0)
+                            if (ShootingInfo.playerType == ShootingInfo.TYPE_A)
                             {
                                 // The level read here can rise at the end of this same frame, so
                                 // the new pattern starts on the next volley.
@@ -239,7 +239,7 @@ namespace drarira.game_object
                                     BasicMover.create(270, 20), 3, 999999, "playerBullet3", 255, 255, 255);
                                 }
                             }
-                            else if (ShootingInfo.playerType == 1)
+                            else if (ShootingInfo.playerType == ShootingInfo.TYPE_B)
                             {
                                 // Type 1 side shots home on enemyList[0] only. When that list is
                                 // empty they fly straight along the same angles instead.
@@ -462,7 +462,7 @@ namespace drarira.game_object
                             SoundManager.playSE("player_bullet", true);
                             // Wide pattern for type 0: the same shot types as the focused pattern,
                             // but spaced ±40 and ±80 pixels apart.
-                            if (ShootingInfo.playerType == 0)
+                            if (ShootingInfo.playerType == ShootingInfo.TYPE_A)
                             {
                                 if (ShootingInfo.level == 1)
                                 {
@@ -500,7 +500,7 @@ namespace drarira.game_object
                                     BasicBullet.create(GameObjectManager.createPlayerBInfo(), info.pos.X + 80, info.pos.Y + 5, BasicMover.create(270, 20), 1, 999999, "playerBullet3", 255, 255, 255);
                                 }
                             }
-                            else if (ShootingInfo.playerType == 1)
+                            else if (ShootingInfo.playerType == ShootingInfo.TYPE_B)
                             {
                                 // Type 1 wide fire: a straight center shot, plus non-homing side
                                 // shots gated by iVal[4].
@@ -596,7 +596,7 @@ namespace drarira.game_object
                     // 100, so the float equality check can be met.
                     if (inputInfo.b3Type)
                     {
-                        if (ShootingInfo.playerType == 0)
+                        if (ShootingInfo.playerType == ShootingInfo.TYPE_A)
                         {
                             // magicStopCount < 0 means idle. It is set to -1 only when a run
                             // finishes, so a new run can never start while one is active.
@@ -609,7 +609,7 @@ namespace drarira.game_object
                                 SoundManager.playSE("magic_stop", false);
                             }
                         }
-                        else if (ShootingInfo.playerType == 1)
+                        else if (ShootingInfo.playerType == ShootingInfo.TYPE_B)
                         {
                             // Type 1 has no running timer; a full gauge is spent at once on an
                             // effect at the player's position.
@@ -626,7 +626,7 @@ namespace drarira.game_object
                     // Gauge refill per frame: type 0 fills from 0 to 100 in 2000 frames (0.05
                     // each), type 1 in 10000 frames (0.01 each). It only refills while input is
                     // accepted.
-                    if(ShootingInfo.playerType == 0)
+                    if(ShootingInfo.playerType == ShootingInfo.TYPE_A)
                     {
                         ShootingInfo.magic += 0.05f;
                         if (ShootingInfo.magic > 100)
@@ -634,7 +634,7 @@ namespace drarira.game_object
                             ShootingInfo.magic = 100;
                         }
                     }
-                    else if (ShootingInfo.playerType == 1)
+                    else if (ShootingInfo.playerType == ShootingInfo.TYPE_B)
                     {
                         ShootingInfo.magic += 0.01f;
                         if (ShootingInfo.magic > 100)
