@@ -58,7 +58,7 @@ namespace drarira.game_object
             }
             else if (info.iVal[2] < info.iVal[0] + info.iVal[1])
             {
-                info.image.alpha((byte)255);
+                info.image.alpha(255);
             }
             else
             {
