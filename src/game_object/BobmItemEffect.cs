@@ -62,20 +62,20 @@ namespace drarira.game_object
                 {
                     // Edges are inset by half the sprite size so it bounces when the image touches
                     // the border.
-                    float wq = info.image.width / 2f;
-                    float hq = info.image.height / 2f;
+                    float halfW = info.image.width / 2f;
+                    float halfH = info.image.height / 2f;
                     // Each diagonal has exactly two walls it can meet; hitting one flips the
                     // matching component of the heading.
                     if (info.iVal[1] == 315)
                     {
-                        if (info.pos.X >= GameManager.width - wq)
+                        if (info.pos.X >= GameManager.width - halfW)
                         {
                             MoverInfo.dispose(info.moverInfo);
                             info.iVal[1] = 225;
                             info.moverInfo = Util.setMoverInfo(BasicMover.create(info.iVal[1], 2), info);
                             info.iVal[0]--;
                         }
-                        else if (info.pos.Y <= 0 + hq)
+                        else if (info.pos.Y <= 0 + halfH)
                         {
                             MoverInfo.dispose(info.moverInfo);
                             info.iVal[1] = 45;
@@ -85,14 +85,14 @@ namespace drarira.game_object
                     }
                     else if (info.iVal[1] == 225)
                     {
-                        if (info.pos.X <= 0 + wq)
+                        if (info.pos.X <= 0 + halfW)
                         {
                             MoverInfo.dispose(info.moverInfo);
                             info.iVal[1] = 315;
                             info.moverInfo = Util.setMoverInfo(BasicMover.create(info.iVal[1], 2), info);
                             info.iVal[0]--;
                         }
-                        else if (info.pos.Y <= 0 + hq)
+                        else if (info.pos.Y <= 0 + halfH)
                         {
                             MoverInfo.dispose(info.moverInfo);
                             info.iVal[1] = 135;
@@ -102,14 +102,14 @@ namespace drarira.game_object
                     }
                     else if (info.iVal[1] == 135)
                     {
-                        if (info.pos.X <= 0 + wq)
+                        if (info.pos.X <= 0 + halfW)
                         {
                             MoverInfo.dispose(info.moverInfo);
                             info.iVal[1] = 45;
                             info.moverInfo = Util.setMoverInfo(BasicMover.create(info.iVal[1], 2), info);
                             info.iVal[0]--;
                         }
-                        else if (info.pos.Y >= GameManager.height - hq)
+                        else if (info.pos.Y >= GameManager.height - halfH)
                         {
                             MoverInfo.dispose(info.moverInfo);
                             info.iVal[1] = 225;
@@ -119,14 +119,14 @@ namespace drarira.game_object
                     }
                     else if (info.iVal[1] == 45)
                     {
-                        if (info.pos.X >= GameManager.width - wq)
+                        if (info.pos.X >= GameManager.width - halfW)
                         {
                             MoverInfo.dispose(info.moverInfo);
                             info.iVal[1] = 135;
                             info.moverInfo = Util.setMoverInfo(BasicMover.create(info.iVal[1], 2), info);
                             info.iVal[0]--;
                         }
-                        else if (info.pos.Y >= GameManager.height - hq)
+                        else if (info.pos.Y >= GameManager.height - halfH)
                         {
                             MoverInfo.dispose(info.moverInfo);
                             info.iVal[1] = 315;
