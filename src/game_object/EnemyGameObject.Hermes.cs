@@ -160,16 +160,17 @@ namespace drarira.game_object
                     if (info.iVal[5] == 50)
                     {
 
-                        int c = 100;
-                        int b = 10;
-                        // Integer maths: c/2=50 and c/b/2=5, so with the player at 90° the start
-                        // is 45° and the bullets go out at 45,55,...,135, centred on the player.
-                        float sRad = Util.toDegrees(info.pos.X, info.pos.Y, GameObjectManager.player.pos.X, GameObjectManager.player.pos.Y) - c / 2 + c / b / 2;
-                        for (int i = 0; i < b; i++)
+                        int reviseMaxNum = 100;
+                        int division = 10;
+                        // Integer maths: reviseMaxNum/2=50 and reviseMaxNum/division/2=5, so with the
+                        // player at 90° the start is 45° and the bullets go out at 45,55,...,135,
+                        // centred on the player.
+                        float baseAngle = Util.toDegrees(info.pos.X, info.pos.Y, GameObjectManager.player.pos.X, GameObjectManager.player.pos.Y) - reviseMaxNum / 2 + reviseMaxNum / division / 2;
+                        for (int i = 0; i < division; i++)
                         {
 
                             BasicBullet.create(GameObjectManager.createEnemyBInfo(), info.pos.X, info.pos.Y,
-                                               BasicMover.create(sRad + c / b * i, 2.0f), "pinkBullet");
+                                               BasicMover.create(baseAngle + reviseMaxNum / division * i, 2.0f), "pinkBullet");
 
                         }
                         SoundManager.playSE("bullet2", true);
@@ -177,16 +178,16 @@ namespace drarira.game_object
                     else if (info.iVal[5] == 100)
                     {
 
-                        int c = 80;
-                        int b = 9;
+                        int reviseMaxNum = 80;
+                        int division = 9;
                         // The 9 bullets at 10° steps cover the player angle -40 to +40, with the
                         // centre bullet aimed straight at the player.
-                        float sRad = Util.toDegrees(info.pos.X, info.pos.Y, GameObjectManager.player.pos.X, GameObjectManager.player.pos.Y) - c / 2;
-                        for (int i = 0; i < b; i++)
+                        float baseAngle = Util.toDegrees(info.pos.X, info.pos.Y, GameObjectManager.player.pos.X, GameObjectManager.player.pos.Y) - reviseMaxNum / 2;
+                        for (int i = 0; i < division; i++)
                         {
 
                             BasicBullet.create(GameObjectManager.createEnemyBInfo(), info.pos.X, info.pos.Y,
-                                               BasicMover.create(sRad + 10 * i, 3.0f), "maruBullet");
+                                               BasicMover.create(baseAngle + 10 * i, 3.0f), "maruBullet");
 
                         }
                         SoundManager.playSE("bullet2", true);
@@ -286,14 +287,14 @@ namespace drarira.game_object
                     if (info.count == 55)
                     {
 
-                        int c = 100;
-                        int b = 10;
-                        float sRad = Util.toDegrees(info.pos.X, info.pos.Y, GameObjectManager.player.pos.X, GameObjectManager.player.pos.Y) - c / 2 + c / b / 2;
-                        for (int i = 0; i < b; i++)
+                        int reviseMaxNum = 100;
+                        int division = 10;
+                        float baseAngle = Util.toDegrees(info.pos.X, info.pos.Y, GameObjectManager.player.pos.X, GameObjectManager.player.pos.Y) - reviseMaxNum / 2 + reviseMaxNum / division / 2;
+                        for (int i = 0; i < division; i++)
                         {
 
                             BasicBullet.create(GameObjectManager.createEnemyBInfo(), info.pos.X, info.pos.Y,
-                                               BasicMover.create(sRad + c / b * i, 2.0f), "pinkBullet");
+                                               BasicMover.create(baseAngle + reviseMaxNum / division * i, 2.0f), "pinkBullet");
 
                         }
                         SoundManager.playSE("bullet2", true);
@@ -302,14 +303,14 @@ namespace drarira.game_object
                     else if (info.count == 75)
                     {
 
-                        int c = 80;
-                        int b = 9;
-                        float sRad = Util.toDegrees(info.pos.X, info.pos.Y, GameObjectManager.player.pos.X, GameObjectManager.player.pos.Y) - c / 2;
-                        for (int i = 0; i < b; i++)
+                        int reviseMaxNum = 80;
+                        int division = 9;
+                        float baseAngle = Util.toDegrees(info.pos.X, info.pos.Y, GameObjectManager.player.pos.X, GameObjectManager.player.pos.Y) - reviseMaxNum / 2;
+                        for (int i = 0; i < division; i++)
                         {
 
                             BasicBullet.create(GameObjectManager.createEnemyBInfo(), info.pos.X, info.pos.Y,
-                                               BasicMover.create(sRad + 10 * i, 3.0f), "maruBullet");
+                                               BasicMover.create(baseAngle + 10 * i, 3.0f), "maruBullet");
 
                         }
                         SoundManager.playSE("bullet2", true);
@@ -604,18 +605,18 @@ namespace drarira.game_object
                             // Each stone picks from a different set of four compass angles, offset
                             // by 22.5°·i, so the stones approach the player from spread-out
                             // directions.
-                            var speed = new float[][] { new float[] { 0, 90, 180, 270 }, new float[] { 22.5f, 112.5f, (22.5f + 180), (22.5f + 270) }, new float[] { 45, 135, 225, 315 }, new float[] { 67.5f, 157.5f, 247.5f, 337.5f } };
+                            var angles = new float[][] { new float[] { 0, 90, 180, 270 }, new float[] { 22.5f, 112.5f, (22.5f + 180), (22.5f + 270) }, new float[] { 45, 135, 225, 315 }, new float[] { 67.5f, 157.5f, 247.5f, 337.5f } };
                             // Abs is needed because the index is walked up or down at random and
                             // can go negative; for example -3 % 4 = -3 becomes index 3.
-                            var dRad = speed[i][System.Math.Abs(info.iVal[(5 + i)] % 4)];
+                            var degree = angles[i][System.Math.Abs(info.iVal[(5 + i)] % 4)];
                             var dLen = Util.randFloat(60) + 80;
-                            // Sin for X and Cos for Y is used here, so dRad is measured in this
+                            // Sin for X and Cos for Y is used here, so degree is measured in this
                             // relative-placement sense, which is not the same as the angle from
                             // Util.toDegrees.
-                            var pTX = dLen * (float)Math.Sin(MathHelper.ToRadians(dRad)) + GameObjectManager.player.pos.X;
-                            var pTY = dLen * (float)Math.Cos(MathHelper.ToRadians(dRad)) + GameObjectManager.player.pos.Y;
+                            var pTX = dLen * (float)Math.Sin(MathHelper.ToRadians(degree)) + GameObjectManager.player.pos.X;
+                            var pTY = dLen * (float)Math.Cos(MathHelper.ToRadians(degree)) + GameObjectManager.player.pos.Y;
 
-                            Console.WriteLine("({0},{1}, r:{2} ,d:{3}", pTX, pTY, dLen, dRad);
+                            Console.WriteLine("({0},{1}, r:{2} ,d:{3}", pTX, pTY, dLen, degree);
 
                             MoverInfo.dispose(info.children[i].moverInfo);
                             info.children[i].moverInfo = Util.setMoverInfo(BasicMover.create(Util.toDegrees(info.children[i].pos.X, info.children[i].pos.Y, pTX, pTY), 2.0f, 0.1f, 9.0f, 2, Util.length(info.children[i].pos.X, info.children[i].pos.Y, pTX, pTY)), info.children[i]);
@@ -757,29 +758,29 @@ namespace drarira.game_object
                     {
 
 
-                        foreach (var cV in info.children[1].children)
+                        foreach (var wall in info.children[1].children)
                         {
-                            if (cV.moverInfo != null && cV.moverInfo.bVal[1] && Util.randInt(30) == 15)
+                            if (wall.moverInfo != null && wall.moverInfo.bVal[1] && Util.randInt(30) == 15)
                             {
-                                float dq;
-                                if (cV.moverInfo.iVal[1] == 0)
+                                float shotAng;
+                                if (wall.moverInfo.iVal[1] == 0)
                                 {
-                                    dq = 180;
+                                    shotAng = 180;
                                 }
-                                else if (cV.moverInfo.iVal[1] == 1)
+                                else if (wall.moverInfo.iVal[1] == 1)
                                 {
-                                    dq = 270;
+                                    shotAng = 270;
                                 }
-                                else if (cV.moverInfo.iVal[1] == 2)
+                                else if (wall.moverInfo.iVal[1] == 2)
                                 {
-                                    dq = 0;
+                                    shotAng = 0;
                                 }
                                 else
                                 {
-                                    dq = 90;
+                                    shotAng = 90;
                                 }
-                                BasicBullet.create(GameObjectManager.createEnemyBInfo(), cV.pos.X, cV.pos.Y,
-                                                   BasicMover.create(dq, 0.8f), "vBullet_ti");
+                                BasicBullet.create(GameObjectManager.createEnemyBInfo(), wall.pos.X, wall.pos.Y,
+                                                   BasicMover.create(shotAng, 0.8f), "vBullet_ti");
                                 shot = true;
                             }
                         }
@@ -955,12 +956,12 @@ namespace drarira.game_object
                                 SoundManager.playSE("bullet2", true);
                                 // For 9 frames, five bullets per frame go out in a 12° cone aimed
                                 // at the player.
-                                var sRad = Util.toDegrees(info.children[0].pos.X, info.children[0].pos.Y, GameObjectManager.player.pos.X, GameObjectManager.player.pos.Y) - 6f;
+                                var baseAngle = Util.toDegrees(info.children[0].pos.X, info.children[0].pos.Y, GameObjectManager.player.pos.X, GameObjectManager.player.pos.Y) - 6f;
 
                                 for (int i = 0; i < 5; i++)
                                 {
                                     BasicBullet.create(GameObjectManager.createEnemyBInfo(), info.children[0].pos.X, info.children[0].pos.Y,
-                                                           BasicMover.create(sRad + Util.randFloat(12), 2.0f, 0.001f + Util.randFloat(0.1f), 7f), "maruBullet", 255, 255, 255);
+                                                           BasicMover.create(baseAngle + Util.randFloat(12), 2.0f, 0.001f + Util.randFloat(0.1f), 7f), "maruBullet", 255, 255, 255);
                                 }
 
                             }
@@ -980,17 +981,17 @@ namespace drarira.game_object
                                 for (int i = 0; i < 16; i++)
                                 {
 
-                                    var rp = Mover.create();
+                                    var moverInfo = Mover.create();
                                     // Each needle chains three movers: it flies out on a 16-way
                                     // ring, stops for 8 frames, then homes in on the player.
-                                    rp.handler.add(rp, BasicMover.create(22.5f * i, 2, 0.1f, 5, 2,
+                                    moverInfo.handler.add(moverInfo, BasicMover.create(22.5f * i, 2, 0.1f, 5, 2,
                                                            80));
-                                    rp.handler.add(rp, StopMover.create(8));
-                                    rp.handler.add(rp, BasicMover.create(
+                                    moverInfo.handler.add(moverInfo, StopMover.create(8));
+                                    moverInfo.handler.add(moverInfo, BasicMover.create(
                                                            GameObjectManager.player, 8
                                                        ));
                                     BasicBullet.create(GameObjectManager.createEnemyBInfo(), info.children[0].pos.X, info.children[0].pos.Y,
-                                                  rp
+                                                  moverInfo
                                                    , "nidle", 255, 255, 255);
                                 }
                             }
@@ -1052,29 +1053,29 @@ namespace drarira.game_object
                     }
                     else if (p3.iVal[4] == 2)
                     {
-                        int stas = Util.randInt(2);
                         int edge = Util.randInt(2);
+                        int divRand = Util.randInt(2);
                         // Maps the random 0/1/2 to 2/0/1 before passing it to SwordBullet.
-                        var edgels = (edge == 1) ? 0 : ((edge == 0) ? 2 : 1);
-                        if (stas == 0)
+                        var div = (divRand == 1) ? 0 : ((divRand == 0) ? 2 : 1);
+                        if (edge == 0)
                         {
-                            var p3x3 = Util.randInt(280);
+                            var edgePos = Util.randInt(280);
                             // The sword starts just off an edge and is aimed at stone 3. Only the
                             // integer part of the angle is used.
-                            var p3y3 = (int)Util.toDegrees(-5.0f, p3x3, p3.pos.X, p3.pos.Y);
-                            SwordBullet.create(-5.0f, p3x3, p3y3, edgels, 1);
+                            var degree = (int)Util.toDegrees(-5.0f, edgePos, p3.pos.X, p3.pos.Y);
+                            SwordBullet.create(-5.0f, edgePos, degree, div, 1);
                         }
-                        else if (stas == 1)
+                        else if (edge == 1)
                         {
-                            var p3x3 = Util.randInt(480);
-                            var p3y3 = (int)Util.toDegrees(p3x3, -5.0f, p3.pos.X, p3.pos.Y);
-                            SwordBullet.create(p3x3, -5.0f, p3y3, edgels, 1);
+                            var edgePos = Util.randInt(480);
+                            var degree = (int)Util.toDegrees(edgePos, -5.0f, p3.pos.X, p3.pos.Y);
+                            SwordBullet.create(edgePos, -5.0f, degree, div, 1);
                         }
                         else
                         {
-                            var p3x3 = Util.randInt(280);
-                            var p3y3 = (int)Util.toDegrees(480.0f + 5.0f, p3x3, p3.pos.X, p3.pos.Y);
-                            SwordBullet.create(480.0f + 5.0f, p3x3, p3y3, edgels, 1);
+                            var edgePos = Util.randInt(280);
+                            var degree = (int)Util.toDegrees(480.0f + 5.0f, edgePos, p3.pos.X, p3.pos.Y);
+                            SwordBullet.create(480.0f + 5.0f, edgePos, degree, div, 1);
                         }
 
                         p3.iVal[4] = 3;
@@ -1164,14 +1165,14 @@ namespace drarira.game_object
                     {
                         // Three clusters centred 60° apart (aim-60, aim, aim+60), each with 15
                         // bullets jittered by ±4° with random speeds.
-                        var sRad = Util.toDegrees(p2.pos.X, p2.pos.Y, GameObjectManager.player.pos.X, GameObjectManager.player.pos.Y) - 60;
+                        var baseAngle = Util.toDegrees(p2.pos.X, p2.pos.Y, GameObjectManager.player.pos.X, GameObjectManager.player.pos.Y) - 60;
                         for (int i = 0; i < 3; i++)
                         {
                             for (int j = 0; j < 15; j++)
                             {
-                                var cV = (Util.randInt(1) == 0) ? Util.randFloat(4) : -Util.randFloat(4);
+                                var spread = (Util.randInt(1) == 0) ? Util.randFloat(4) : -Util.randFloat(4);
                                 BasicBullet.create(GameObjectManager.createEnemyBInfo(), p2.pos.X, p2.pos.Y,
-                                                       BasicMover.create(sRad + 60 * i + cV, Util.randFloat(2, 7), -0.05f, Util.randFloat(1f, 7)), "mBullet_hi");
+                                                       BasicMover.create(baseAngle + 60 * i + spread, Util.randFloat(2, 7), -0.05f, Util.randFloat(1f, 7)), "mBullet_hi");
                             }
                         }
                         SoundManager.playSE("bullet1", true);
