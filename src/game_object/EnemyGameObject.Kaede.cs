@@ -658,25 +658,25 @@ namespace drarira.game_object
                             if (info.count < 500)
                             {
                                 int rand = Util.randInt(2);
-                                // dirAngle is 2 when Util.randInt(1) returns 1, and 0 otherwise.
-                                int dirAngle = Util.randInt(1) == 1 ? 2 : 0;
+                                // div is 2 when Util.randInt(1) returns 1, and 0 otherwise.
+                                int div = Util.randInt(1) == 1 ? 2 : 0;
                                 if (rand == 0)
                                 {
                                     int rand2 = Util.randInt(280);
                                     int degree = 45 - 45 * rand2 / 280 - 15 + Util.randInt(30);
-                                    SwordBullet.create(-5, rand2, degree, dirAngle, 1);
+                                    SwordBullet.create(-5, rand2, degree, div, 1);
                                 }
                                 else if (rand == 1)
                                 {
                                     int rand2 = Util.randInt(480);
                                     int degree = 45 + 90 * rand2 / 480 - 15 + Util.randInt(30);
-                                    SwordBullet.create(rand2, -5, degree, dirAngle, 1);
+                                    SwordBullet.create(rand2, -5, degree, div, 1);
                                 }
                                 else
                                 {
                                     int rand2 = Util.randInt(280);
                                     int degree = 135 + 45 * rand2 / 280 - 15 + Util.randInt(30);
-                                    SwordBullet.create(485, rand2, degree, dirAngle, 1);
+                                    SwordBullet.create(485, rand2, degree, div, 1);
                                 }
                             }
                         }
@@ -701,24 +701,24 @@ namespace drarira.game_object
                             if (info.count < 1000)
                             {
                                 int rand = Util.randInt(2);
-                                int dirAngle = Util.randInt(1) == 1 ? 2 : 0;
+                                int div = Util.randInt(1) == 1 ? 2 : 0;
                                 if (rand == 0)
                                 {
                                     int rand2 = Util.randInt(280);
                                     int degree = 45 - 45 * rand2 / 280 - 15 + Util.randInt(30);
-                                    SwordBullet.create(-5, rand2, degree, dirAngle, 1);
+                                    SwordBullet.create(-5, rand2, degree, div, 1);
                                 }
                                 else if (rand == 1)
                                 {
                                     int rand2 = Util.randInt(480);
                                     int degree = 45 + 90 * rand2 / 480 - 15 + Util.randInt(30);
-                                    SwordBullet.create(rand2, -5, degree, dirAngle, 1);
+                                    SwordBullet.create(rand2, -5, degree, div, 1);
                                 }
                                 else
                                 {
                                     int rand2 = Util.randInt(280);
                                     int degree = 135 + 45 * rand2 / 280 - 15 + Util.randInt(30);
-                                    SwordBullet.create(485, rand2, degree, dirAngle, 1);
+                                    SwordBullet.create(485, rand2, degree, div, 1);
                                 }
                             }
                         }
@@ -744,24 +744,24 @@ namespace drarira.game_object
                             )
                         {
                             int rand = Util.randInt(2);
-                            int dirAngle = Util.randInt(1) == 1 ? 2 : 0;
+                            int div = Util.randInt(1) == 1 ? 2 : 0;
                             if (rand == 0)
                             {
                                 int rand2 = Util.randInt(280);
                                 int degree = 45 - 45 * rand2 / 280 - 15 + Util.randInt(30);
-                                SwordBullet.create(-5, rand2, degree, dirAngle, 1);
+                                SwordBullet.create(-5, rand2, degree, div, 1);
                             }
                             else if (rand == 1)
                             {
                                 int rand2 = Util.randInt(480);
                                 int degree = 45 + 90 * rand2 / 480 - 15 + Util.randInt(30);
-                                SwordBullet.create(rand2, -5, degree, dirAngle, 1);
+                                SwordBullet.create(rand2, -5, degree, div, 1);
                             }
                             else
                             {
                                 int rand2 = Util.randInt(280);
                                 int degree = 135 + 45 * rand2 / 280 - 15 + Util.randInt(30);
-                                SwordBullet.create(485, rand2, degree, dirAngle, 1);
+                                SwordBullet.create(485, rand2, degree, div, 1);
                             }
                         }
                     }
@@ -996,13 +996,13 @@ namespace drarira.game_object
                             // A 10-bullet fan centred on the player. In integer math, 100 / 2 = 50
                             // and 100 / 10 / 2 = 5, so the bullets sit at -45 to +45 around the
                             // player's angle, 10 degrees apart.
-                            float random = Util.toDegrees(info.pos.X, info.pos.Y, GameObjectManager.player.pos.X, GameObjectManager.player.pos.Y) - reviseMaxNum / 2 + reviseMaxNum / division / 2;
+                            float baseAngle = Util.toDegrees(info.pos.X, info.pos.Y, GameObjectManager.player.pos.X, GameObjectManager.player.pos.Y) - reviseMaxNum / 2 + reviseMaxNum / division / 2;
                             for (int i = 0; i < division; i++)
                             {
                                 BasicBullet.create(GameObjectManager.createEnemyBInfo(),
                                     info.pos.X,
                                     info.pos.Y,
-                                    BasicMover.create(random + reviseMaxNum / division * i, 2, 0),
+                                    BasicMover.create(baseAngle + reviseMaxNum / division * i, 2, 0),
                                     "mBullet_kaze");
                             }
                             SoundManager.playSE("bullet2", true);
@@ -1014,13 +1014,13 @@ namespace drarira.game_object
                             // A 9-bullet fan from -40 to +40 around the player's angle, 10 degrees
                             // apart, with the middle bullet aimed straight at the player. The step
                             // of 10 is written directly rather than worked out from 80 / 9.
-                            float random = Util.toDegrees(info.pos.X, info.pos.Y, GameObjectManager.player.pos.X, GameObjectManager.player.pos.Y) - reviseMaxNum / 2;
+                            float baseAngle = Util.toDegrees(info.pos.X, info.pos.Y, GameObjectManager.player.pos.X, GameObjectManager.player.pos.Y) - reviseMaxNum / 2;
                             for (int i = 0; i < division; i++)
                             {
                                 BasicBullet.create(GameObjectManager.createEnemyBInfo(),
                                     info.pos.X,
                                     info.pos.Y,
-                                    BasicMover.create(random + 10 * i, 3, 0),
+                                    BasicMover.create(baseAngle + 10 * i, 3, 0),
                                     "maruBullet");
                             }
                             SoundManager.playSE("bullet2", true);
@@ -1069,32 +1069,32 @@ namespace drarira.game_object
                         if (info.count < 500)
                         {
                             int rand = Util.randInt(2);
-                            int dirAngle;
-                            // The switch maps Util.randInt(2) results 1 and 0 to dirAngle 0 and 2.
+                            int div;
+                            // The switch maps Util.randInt(2) results 1 and 0 to div 0 and 2.
                             // Any other result goes to default and gives 1.
                             switch (Util.randInt(2))
                             {
-                                case 1: dirAngle = 0; break;
-                                case 0: dirAngle = 2; break;
-                                default: dirAngle = 1; break;
+                                case 1: div = 0; break;
+                                case 0: div = 2; break;
+                                default: div = 1; break;
                             }
                             if (rand == 0)
                             {
                                 int rand2 = Util.randInt(280);
                                 int degree = 45 - 45 * rand2 / 280 - 15 + Util.randInt(30);
-                                SwordBullet.create(-5, rand2, degree, dirAngle, 1);
+                                SwordBullet.create(-5, rand2, degree, div, 1);
                             }
                             else if (rand == 1)
                             {
                                 int rand2 = Util.randInt(480);
                                 int degree = 45 + 90 * rand2 / 480 - 15 + Util.randInt(30);
-                                SwordBullet.create(rand2, -5, degree, dirAngle, 1);
+                                SwordBullet.create(rand2, -5, degree, div, 1);
                             }
                             else
                             {
                                 int rand2 = Util.randInt(280);
                                 int degree = 135 + 45 * rand2 / 280 - 15 + Util.randInt(30);
-                                SwordBullet.create(485, rand2, degree, dirAngle, 1);
+                                SwordBullet.create(485, rand2, degree, div, 1);
                             }
                         }
                     }
@@ -1119,30 +1119,30 @@ namespace drarira.game_object
                         if (info.count < 1000)
                         {
                             int rand = Util.randInt(2);
-                            int dirAngle;
+                            int div;
                             switch (Util.randInt(2))
                             {
-                                case 1: dirAngle = 0; break;
-                                case 0: dirAngle = 2; break;
-                                default: dirAngle = 1; break;
+                                case 1: div = 0; break;
+                                case 0: div = 2; break;
+                                default: div = 1; break;
                             }
                             if (rand == 0)
                             {
                                 int rand2 = Util.randInt(280);
                                 int degree = 45 - 45 * rand2 / 280 - 15 + Util.randInt(30);
-                                SwordBullet.create(-5, rand2, degree, dirAngle, 1);
+                                SwordBullet.create(-5, rand2, degree, div, 1);
                             }
                             else if (rand == 1)
                             {
                                 int rand2 = Util.randInt(480);
                                 int degree = 45 + 90 * rand2 / 480 - 15 + Util.randInt(30);
-                                SwordBullet.create(rand2, -5, degree, dirAngle, 1);
+                                SwordBullet.create(rand2, -5, degree, div, 1);
                             }
                             else
                             {
                                 int rand2 = Util.randInt(280);
                                 int degree = 135 + 45 * rand2 / 280 - 15 + Util.randInt(30);
-                                SwordBullet.create(485, rand2, degree, dirAngle, 1);
+                                SwordBullet.create(485, rand2, degree, div, 1);
                             }
                         }
                     }
@@ -1168,30 +1168,30 @@ namespace drarira.game_object
                         )
                     {
                         int rand = Util.randInt(2);
-                        int dirAngle;
+                        int div;
                         switch (Util.randInt(2))
                         {
-                            case 1: dirAngle = 0; break;
-                            case 0: dirAngle = 2; break;
-                            default: dirAngle = 1; break;
+                            case 1: div = 0; break;
+                            case 0: div = 2; break;
+                            default: div = 1; break;
                         }
                         if (rand == 0)
                         {
                             int rand2 = Util.randInt(280);
                             int degree = 45 - 45 * rand2 / 280 - 15 + Util.randInt(30);
-                            SwordBullet.create(-5, rand2, degree, dirAngle, 1);
+                            SwordBullet.create(-5, rand2, degree, div, 1);
                         }
                         else if (rand == 1)
                         {
                             int rand2 = Util.randInt(480);
                             int degree = 45 + 90 * rand2 / 480 - 15 + Util.randInt(30);
-                            SwordBullet.create(rand2, -5, degree, dirAngle, 1);
+                            SwordBullet.create(rand2, -5, degree, div, 1);
                         }
                         else
                         {
                             int rand2 = Util.randInt(280);
                             int degree = 135 + 45 * rand2 / 280 - 15 + Util.randInt(30);
-                            SwordBullet.create(485, rand2, degree, dirAngle, 1);
+                            SwordBullet.create(485, rand2, degree, div, 1);
                         }
                     }
                 }
