@@ -1056,7 +1056,7 @@ namespace drarira.game_object
                         int edge = Util.randInt(2);
                         int divRand = Util.randInt(2);
                         // Maps the random 0/1/2 to 2/0/1 before passing it to SwordBullet.
-                        var div = (divRand == 1) ? 0 : ((divRand == 0) ? 2 : 1);
+                        var div = (divRand == 1) ? SwordBullet.NOKORI_DAMA : ((divRand == 0) ? SwordBullet.SUITYOKU_DAMA : SwordBullet.KAKUKAKU_DAMA);
                         if (edge == 0)
                         {
                             var edgePos = Util.randInt(280);

@@ -119,7 +119,7 @@ namespace drarira.game_object
                             // randInt(460) + 10 keeps x at 10 or more.
                             int rand1 = Util.randInt(460) + 10;
                             int rand2 = Util.randInt(540) + 10;
-                            PhantomBullet.create(rand1, rand2, 0);
+                            PhantomBullet.create(rand1, rand2, PhantomBullet.KAZE);
                         }
                         // The charge starts at 360 and the switch comes 70 frames later, at 430.
                         // Shots keep falling during the charge because the % 30 test is not
@@ -142,7 +142,7 @@ namespace drarira.game_object
                             SoundManager.playSE("bullet3", true);
                             int rand1 = Util.randInt(460) + 10;
                             int rand2 = Util.randInt(540) + 10;
-                            PhantomBullet.create(rand1, rand2, 0);
+                            PhantomBullet.create(rand1, rand2, PhantomBullet.KAZE);
                         }
                         if (info.count == 360)
                         {
@@ -162,7 +162,7 @@ namespace drarira.game_object
                             SoundManager.playSE("bullet3", true);
                             int rand1 = Util.randInt(460) + 10;
                             int rand2 = Util.randInt(540) + 10;
-                            PhantomBullet.create(rand1, rand2, 0);
+                            PhantomBullet.create(rand1, rand2, PhantomBullet.KAZE);
                         }
                         // This step lasts roughly twice as long as the earlier ones: the charge
                         // comes at 700 and the switch at 770.
@@ -186,7 +186,7 @@ namespace drarira.game_object
                             SoundManager.playSE("bullet3", true);
                             int rand1 = Util.randInt(460) + 10;
                             int rand2 = Util.randInt(540) + 10;
-                            PhantomBullet.create(rand1, rand2, 0);
+                            PhantomBullet.create(rand1, rand2, PhantomBullet.KAZE);
                         }
                     }
 
@@ -247,7 +247,7 @@ namespace drarira.game_object
                                     // spread of -15 to +15. This is integer math, so at rand2 =
                                     // 140 the base is 45 - 6300 / 280 = 45 - 22 = 23.
                                     int degree = 45 - 45 * rand2 / 280 - 15 + Util.randInt(30);
-                                    SwordBullet.create(-5, rand2, degree, 0, 3);
+                                    SwordBullet.create(-5, rand2, degree, SwordBullet.NOKORI_DAMA, 3);
                                 }
                                 else if (rand == 1)
                                 {
@@ -256,7 +256,7 @@ namespace drarira.game_object
                                     // 135 at x = 480. For example, x = 240 gives 45 + 45 = 90,
                                     // straight down.
                                     int degree = 45 + 90 * rand2 / 480 - 15 + Util.randInt(30);
-                                    SwordBullet.create(rand2, -5, degree, 0, 3);
+                                    SwordBullet.create(rand2, -5, degree, SwordBullet.NOKORI_DAMA, 3);
                                 }
                                 else
                                 {
@@ -265,7 +265,7 @@ namespace drarira.game_object
                                     // 180 at rand2 = 280, which points the sword back across the
                                     // field.
                                     int degree = 135 + 45 * rand2 / 280 - 15 + Util.randInt(30);
-                                    SwordBullet.create(485, rand2, degree, 0, 3);
+                                    SwordBullet.create(485, rand2, degree, SwordBullet.NOKORI_DAMA, 3);
                                 }
                             }
                         }
@@ -297,19 +297,19 @@ namespace drarira.game_object
                                 {
                                     int rand2 = Util.randInt(280);
                                     int degree = 45 - 45 * rand2 / 280 - 15 + Util.randInt(30);
-                                    SwordBullet.create(-5, rand2, degree, 0, 3);
+                                    SwordBullet.create(-5, rand2, degree, SwordBullet.NOKORI_DAMA, 3);
                                 }
                                 else if (rand == 1)
                                 {
                                     int rand2 = Util.randInt(480);
                                     int degree = 45 + 90 * rand2 / 480 - 15 + Util.randInt(30);
-                                    SwordBullet.create(rand2, -5, degree, 0, 3);
+                                    SwordBullet.create(rand2, -5, degree, SwordBullet.NOKORI_DAMA, 3);
                                 }
                                 else
                                 {
                                     int rand2 = Util.randInt(280);
                                     int degree = 135 + 45 * rand2 / 280 - 15 + Util.randInt(30);
-                                    SwordBullet.create(485, rand2, degree, 0, 3);
+                                    SwordBullet.create(485, rand2, degree, SwordBullet.NOKORI_DAMA, 3);
                                 }
                             }
                         }
@@ -338,19 +338,19 @@ namespace drarira.game_object
                             {
                                 int rand2 = Util.randInt(280);
                                 int degree = 45 - 45 * rand2 / 280 - 15 + Util.randInt(30);
-                                SwordBullet.create(-5, rand2, degree, 0, 3);
+                                SwordBullet.create(-5, rand2, degree, SwordBullet.NOKORI_DAMA, 3);
                             }
                             else if (rand == 1)
                             {
                                 int rand2 = Util.randInt(480);
                                 int degree = 45 + 90 * rand2 / 480 - 15 + Util.randInt(30);
-                                SwordBullet.create(rand2, -5, degree, 0, 3);
+                                SwordBullet.create(rand2, -5, degree, SwordBullet.NOKORI_DAMA, 3);
                             }
                             else
                             {
                                 int rand2 = Util.randInt(280);
                                 int degree = 135 + 45 * rand2 / 280 - 15 + Util.randInt(30);
-                                SwordBullet.create(485, rand2, degree, 0, 3);
+                                SwordBullet.create(485, rand2, degree, SwordBullet.NOKORI_DAMA, 3);
                             }
                         }
                     }
@@ -659,7 +659,7 @@ namespace drarira.game_object
                             {
                                 int rand = Util.randInt(2);
                                 // div is 2 when Util.randInt(1) returns 1, and 0 otherwise.
-                                int div = Util.randInt(1) == 1 ? 2 : 0;
+                                int div = Util.randInt(1) == 1 ? SwordBullet.SUITYOKU_DAMA : SwordBullet.NOKORI_DAMA;
                                 if (rand == 0)
                                 {
                                     int rand2 = Util.randInt(280);
@@ -701,7 +701,7 @@ namespace drarira.game_object
                             if (info.count < 1000)
                             {
                                 int rand = Util.randInt(2);
-                                int div = Util.randInt(1) == 1 ? 2 : 0;
+                                int div = Util.randInt(1) == 1 ? SwordBullet.SUITYOKU_DAMA : SwordBullet.NOKORI_DAMA;
                                 if (rand == 0)
                                 {
                                     int rand2 = Util.randInt(280);
@@ -744,7 +744,7 @@ namespace drarira.game_object
                             )
                         {
                             int rand = Util.randInt(2);
-                            int div = Util.randInt(1) == 1 ? 2 : 0;
+                            int div = Util.randInt(1) == 1 ? SwordBullet.SUITYOKU_DAMA : SwordBullet.NOKORI_DAMA;
                             if (rand == 0)
                             {
                                 int rand2 = Util.randInt(280);
@@ -1074,9 +1074,9 @@ namespace drarira.game_object
                             // Any other result goes to default and gives 1.
                             switch (Util.randInt(2))
                             {
-                                case 1: div = 0; break;
-                                case 0: div = 2; break;
-                                default: div = 1; break;
+                                case 1: div = SwordBullet.NOKORI_DAMA; break;
+                                case 0: div = SwordBullet.SUITYOKU_DAMA; break;
+                                default: div = SwordBullet.KAKUKAKU_DAMA; break;
                             }
                             if (rand == 0)
                             {
@@ -1122,9 +1122,9 @@ namespace drarira.game_object
                             int div;
                             switch (Util.randInt(2))
                             {
-                                case 1: div = 0; break;
-                                case 0: div = 2; break;
-                                default: div = 1; break;
+                                case 1: div = SwordBullet.NOKORI_DAMA; break;
+                                case 0: div = SwordBullet.SUITYOKU_DAMA; break;
+                                default: div = SwordBullet.KAKUKAKU_DAMA; break;
                             }
                             if (rand == 0)
                             {
@@ -1171,9 +1171,9 @@ namespace drarira.game_object
                         int div;
                         switch (Util.randInt(2))
                         {
-                            case 1: div = 0; break;
-                            case 0: div = 2; break;
-                            default: div = 1; break;
+                            case 1: div = SwordBullet.NOKORI_DAMA; break;
+                            case 0: div = SwordBullet.SUITYOKU_DAMA; break;
+                            default: div = SwordBullet.KAKUKAKU_DAMA; break;
                         }
                         if (rand == 0)
                         {
