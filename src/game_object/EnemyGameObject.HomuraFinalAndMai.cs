@@ -147,7 +147,7 @@ namespace drarira.game_object
 
                         ShootingInfo.bossTalkEnemySubName = "地の守護者";
                         ShootingInfo.bossTalkEnemyName = "地御前 舞";
-                        ShootingInfo.bossTalkEnemyNameColor = new Color((byte)200, (byte)125, (byte)0, (byte)255);
+                        ShootingInfo.bossTalkEnemyNameColor = new Color(200, 125, 0, 255);
                     }
 
                     //会話を進めないように false を返す
@@ -331,13 +331,13 @@ namespace drarira.game_object
                     if (info.count >= 300 && info.count <= 320 && info.count % 4 == 0)
                     {//6
                         SoundManager.playSE("bullet2", true);
-                        GameObjectInfo into = info.children[0];
+                        GameObjectInfo child = info.children[0];
                         int kazu = 5;
                         int openang = 130;
-                        float ang = Util.toDegrees(into.pos.X, into.pos.Y, GameObjectManager.player.pos.X, GameObjectManager.player.pos.Y) - openang / 2;
+                        float ang = Util.toDegrees(child.pos.X, child.pos.Y, GameObjectManager.player.pos.X, GameObjectManager.player.pos.Y) - openang / 2;
                         for (int i = 0; i < kazu; i++)
                         {
-                            BasicBullet.create(GameObjectManager.createEnemyBInfo(), into.pos.X, into.pos.Y,
+                            BasicBullet.create(GameObjectManager.createEnemyBInfo(), child.pos.X, child.pos.Y,
                                 BasicMover.create(ang, 4), "maruBullet");
                             // openang / (kazu - 1) is integer division. For 5 bullets the step is
                             // 130/4 = 32, so the fan spans 128 degrees from the aim minus 65.
@@ -348,13 +348,13 @@ namespace drarira.game_object
                     if (info.count >= 340 && info.count <= 380 && info.count % 4 == 0)
                     {
                         SoundManager.playSE("bullet2", true);
-                        GameObjectInfo into = info.children[1];
+                        GameObjectInfo child = info.children[1];
                         int kazu = 7;
                         int openang = 130;
-                        float ang = Util.toDegrees(into.pos.X, into.pos.Y, GameObjectManager.player.pos.X, GameObjectManager.player.pos.Y) - openang / 2;
+                        float ang = Util.toDegrees(child.pos.X, child.pos.Y, GameObjectManager.player.pos.X, GameObjectManager.player.pos.Y) - openang / 2;
                         for (int i = 0; i < kazu; i++)
                         {
-                            BasicBullet.create(GameObjectManager.createEnemyBInfo(), into.pos.X, into.pos.Y,
+                            BasicBullet.create(GameObjectManager.createEnemyBInfo(), child.pos.X, child.pos.Y,
                                 BasicMover.create(ang, 4), "maruBullet");
                             // For 7 bullets the step is 130/6 = 21, so the fan spans 126 degrees.
                             ang += openang / (kazu - 1);
@@ -364,13 +364,13 @@ namespace drarira.game_object
                     if (info.count >= 390 && info.count <= 510 && info.count % 4 == 0)
                     {//30
                         SoundManager.playSE("bullet2", true);
-                        GameObjectInfo into = info.children[2];
+                        GameObjectInfo child = info.children[2];
                         int kazu = 9;
                         int openang = 130;
-                        float ang = Util.toDegrees(into.pos.X, into.pos.Y, GameObjectManager.player.pos.X, GameObjectManager.player.pos.Y) - openang / 2;
+                        float ang = Util.toDegrees(child.pos.X, child.pos.Y, GameObjectManager.player.pos.X, GameObjectManager.player.pos.Y) - openang / 2;
                         for (int i = 0; i < kazu; i++)
                         {
-                            BasicBullet.create(GameObjectManager.createEnemyBInfo(), into.pos.X, into.pos.Y,
+                            BasicBullet.create(GameObjectManager.createEnemyBInfo(), child.pos.X, child.pos.Y,
                                 BasicMover.create(ang, 4), "maruBullet");
                             // For 9 bullets the step is 130/8 = 16, so the fan spans 128 degrees.
                             ang += openang / (kazu - 1);
@@ -380,13 +380,13 @@ namespace drarira.game_object
                     if (info.count >= 520 && info.count <= 680 && info.count % 4 == 0)
                     {
                         SoundManager.playSE("bullet2", true);
-                        GameObjectInfo into = info.children[3];
+                        GameObjectInfo child = info.children[3];
                         int kazu = 9;
                         int openang = 130;
-                        float ang = Util.toDegrees(into.pos.X, into.pos.Y, GameObjectManager.player.pos.X, GameObjectManager.player.pos.Y) - openang / 2;
+                        float ang = Util.toDegrees(child.pos.X, child.pos.Y, GameObjectManager.player.pos.X, GameObjectManager.player.pos.Y) - openang / 2;
                         for (int i = 0; i < kazu; i++)
                         {
-                            BasicBullet.create(GameObjectManager.createEnemyBInfo(), into.pos.X, into.pos.Y,
+                            BasicBullet.create(GameObjectManager.createEnemyBInfo(), child.pos.X, child.pos.Y,
                                 BasicMover.create(ang, 4), "maruBullet");
                             ang += openang / (kazu - 1);
                         }
@@ -560,10 +560,10 @@ namespace drarira.game_object
                 }
                 // Children of the old pattern are killed with a blood burst, and the list is
                 // cleared so the next phase builds its own.
-                foreach (GameObjectInfo i in info.children)
+                foreach (GameObjectInfo child in info.children)
                 {
-                    ParticleEffect.setParticle(GameImageSourceMap.master.get("masterParticleBlood").image, 255, 200, 200, GameManager.x + i.pos.X, GameManager.y + i.pos.Y, 270, 360, 100, 20, 1, 0.1f, 10, 3, 30, 1, 1);
-                    GameObjectManager.death(i);
+                    ParticleEffect.setParticle(GameImageSourceMap.master.get("masterParticleBlood").image, 255, 200, 200, GameManager.x + child.pos.X, GameManager.y + child.pos.Y, 270, 360, 100, 20, 1, 0.1f, 10, 3, 30, 1, 1);
+                    GameObjectManager.death(child);
                 }
                 info.children.Clear();
 
@@ -604,10 +604,10 @@ namespace drarira.game_object
                     deathScore(info);
                     ShootingInfo.enemyBusterCount += 10;
                 }
-                foreach (GameObjectInfo i in info.children)
+                foreach (GameObjectInfo child in info.children)
                 {
-                    ParticleEffect.setParticle(GameImageSourceMap.master.get("masterParticleBlood").image, 255, 200, 200, GameManager.x + i.pos.X, GameManager.y + i.pos.Y, 270, 360, 100, 20, 1, 0.1f, 10, 3, 30, 1, 1);
-                    GameObjectManager.death(i);
+                    ParticleEffect.setParticle(GameImageSourceMap.master.get("masterParticleBlood").image, 255, 200, 200, GameManager.x + child.pos.X, GameManager.y + child.pos.Y, 270, 360, 100, 20, 1, 0.1f, 10, 3, 30, 1, 1);
+                    GameObjectManager.death(child);
                 }
                 info.children.Clear();
 
