@@ -269,7 +269,7 @@ namespace drarira.game_object {
                     }
                 }
             } else {
-                int[] countArray;
+                int[] spots;
                 //
                 // 第二形態、第三形態
                 //
@@ -348,25 +348,25 @@ namespace drarira.game_object {
                             info.iVal[ 6 ] = Util.randInt( 4 );
                             // Two spawn spots are drawn for the clones. Their coordinates are
                             // stored in fVal[0..1] and fVal[2..3].
-                            countArray = new int[] { (int)Util.randInt( 4 ), (int)Util.randInt( 4 ) };
+                            spots = new int[] { Util.randInt( 4 ), Util.randInt( 4 ) };
                             // 同じ値だったら少しずらす
-                            if( countArray[ 0 ] == countArray[ 1 ] ) {
+                            if( spots[ 0 ] == spots[ 1 ] ) {
                                 // If both clones draw the same spot, the second one moves to the
                                 // next spot so the two clones never overlap. The % 5 wraps spot 4
                                 // back to 0.
-                                countArray[ 1 ] = ( countArray[ 1 ] + 1 ) % 5;
+                                spots[ 1 ] = ( spots[ 1 ] + 1 ) % 5;
                             }
                             for( int i = 0; i < 2; i++ ) {
-                                if( countArray[ i ] == 4 ) {
+                                if( spots[ i ] == 4 ) {
                                     info.fVal[ i * 2 + 0 ] = 80;
                                     info.fVal[ i * 2 + 1 ] = 140;
-                                } else if( countArray[ i ] == 3 ) {
+                                } else if( spots[ i ] == 3 ) {
                                     info.fVal[ i * 2 + 0 ] = 120;
                                     info.fVal[ i * 2 + 1 ] = 490;
-                                } else if( countArray[ i ] == 2 ) {
+                                } else if( spots[ i ] == 2 ) {
                                     info.fVal[ i * 2 + 0 ] = 380;
                                     info.fVal[ i * 2 + 1 ] = 230;
-                                } else if( countArray[ i ] == 1 ) {
+                                } else if( spots[ i ] == 1 ) {
                                     info.fVal[ i * 2 + 0 ] = 400;
                                     info.fVal[ i * 2 + 1 ] = 480;
                                 } else {
