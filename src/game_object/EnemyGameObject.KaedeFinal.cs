@@ -24,10 +24,10 @@ namespace drarira.game_object {
 				SoundManager.playSE("zako_death",true);
 
 				// ボス培養中断
-				int botLength = GameObjectManager.enemyBList.Count;
+				int size = GameObjectManager.enemyBList.Count;
 				// The count is read once before the loop and every pass uses element 0. Each pass
 				// targets whatever object is at the head of the list at that moment.
-				for (int j = 0; j < botLength; j++) {
+				for (int j = 0; j < size; j++) {
                     ParticleEffect.setParticle(GameImageSourceMap.master.get("masterParticle").image,255,255,80,
                         GameManager.x + GameObjectManager.enemyBList[0].pos.X,GameManager.y + GameObjectManager.enemyBList[0].pos.Y,
                         0,360,50,2f,5f,1f,10f,5f,10,1,1);
@@ -85,8 +85,8 @@ namespace drarira.game_object {
 				SoundManager.playSE("zako_death",true);
 				
 				// ボス培養中断
-				int botLength = GameObjectManager.enemyBList.Count;
-				for (int j = 0; j < botLength; j++) {
+				int size = GameObjectManager.enemyBList.Count;
+				for (int j = 0; j < size; j++) {
                     ParticleEffect.setParticle(GameImageSourceMap.master.get("masterParticle").image,255,255,80,
                         GameManager.x + GameObjectManager.enemyBList[0].pos.X,GameManager.y + GameObjectManager.enemyBList[0].pos.Y,
                         0,360,50,2f,5f,1f,10f,5f,10,1,1);
@@ -133,8 +133,8 @@ namespace drarira.game_object {
 			if (ShootingInfo.bossHpStock == 3) {
 				SoundManager.playSE("zako_death",true);
 				// ボス培養中断
-				int botLength = GameObjectManager.enemyBList.Count;
-				for (int j = 0; j < botLength; j++) {
+				int size = GameObjectManager.enemyBList.Count;
+				for (int j = 0; j < size; j++) {
                     ParticleEffect.setParticle(GameImageSourceMap.master.get("masterParticle").image,255,255,80,
                         GameManager.x + GameObjectManager.enemyBList[0].pos.X,GameManager.y + GameObjectManager.enemyBList[0].pos.Y,
                         0,360,50,2f,5f,1f,10f,5f,10,1,1);
@@ -178,8 +178,8 @@ namespace drarira.game_object {
 			if (ShootingInfo.bossHpStock == 2) {
 				SoundManager.playSE("zako_death",true);
 				// ボス培養中断
-				int botLength = GameObjectManager.enemyBList.Count;
-				for (int j = 0; j < botLength; j++) {
+				int size = GameObjectManager.enemyBList.Count;
+				for (int j = 0; j < size; j++) {
                     ParticleEffect.setParticle(GameImageSourceMap.master.get("masterParticle").image,255,255,80,
                         GameManager.x + GameObjectManager.enemyBList[0].pos.X,GameManager.y + GameObjectManager.enemyBList[0].pos.Y,
                         0,360,50,2f,5f,1f,10f,5f,10,1,1);
@@ -224,8 +224,8 @@ namespace drarira.game_object {
 			if (ShootingInfo.bossHpStock == 1) {
 				SoundManager.playSE("zako_death",true);
 				// ボス培養中断
-				int botLength = GameObjectManager.enemyBList.Count;
-				for (int j = 0; j < botLength; j++) {
+				int size = GameObjectManager.enemyBList.Count;
+				for (int j = 0; j < size; j++) {
                     ParticleEffect.setParticle(GameImageSourceMap.master.get("masterParticle").image,255,255,80,
                         GameManager.x + GameObjectManager.enemyBList[0].pos.X,GameManager.y + GameObjectManager.enemyBList[0].pos.Y,
                         0,360,50,2f,5f,1f,10f,5f,10,1,1);
