@@ -180,7 +180,7 @@ namespace drarira.game_object
                 //3Way
                 for (int i = 0; i < 3; i++)
                 {
-                    BasicBullet.create(GameObjectManager.createEnemyBInfo(), info.pos.X, info.pos.Y, BasicMover.create((float)info.fVal[7] - 15 + i * 15, info.fVal[8], 0, 0f), "maruBullet");
+                    BasicBullet.create(GameObjectManager.createEnemyBInfo(), info.pos.X, info.pos.Y, BasicMover.create(info.fVal[7] - 15 + i * 15, info.fVal[8], 0, 0f), "maruBullet");
                 }
             }
             // Resetting at frame 70 repeats the burst; the iVal[5] limit allows four bursts in
