@@ -617,8 +617,7 @@ namespace drarira.game_object
                         {
                             for (int j = 0; j < 30; j++)
                             {
-                                float spread = homuraSpread(6);
-                                BasicBullet.create(GameObjectManager.createEnemyBInfo(), info.pos.X, info.pos.Y, BasicMover.create(baseAngle + 30 * i + spread, Util.randFloat(2, 7), -0.05f, Util.randFloat(1, 7)), "mBullet_hi");
+                                BasicBullet.create(GameObjectManager.createEnemyBInfo(), info.pos.X, info.pos.Y, BasicMover.create(baseAngle + 30 * i + homuraSpread(6), Util.randFloat(2, 7), -0.05f, Util.randFloat(1, 7)), "mBullet_hi");
                             }
                         }
                         SoundManager.playSE("bullet1", true);
