@@ -10,6 +10,7 @@ using drarira.manager;
 using drarira.sound;
 using drarira.shooting_info;
 using drarira.util;
+using drarira.bounding;
 
 namespace drarira.game_object
 {
@@ -60,7 +61,7 @@ namespace drarira.game_object
                         ShootingInfo.bossTalkingFlag = false;
                         // Talk is over. Everything below runs exactly once, because
                         // bossTalkingFlag is cleared and bossFirstFlag was already cleared above.
-                        info.bounding.div = 2;
+                        info.bounding.div = Bounding.BOX;
                         info.count = 0;
 
                         info.target = HermesTraceEffect.create(info);

@@ -8,6 +8,7 @@ using drarira.manager;
 using drarira.shooting_info;
 using drarira.sound;
 using drarira.util;
+using drarira.bounding;
 
 namespace drarira.game_object
 {
@@ -159,7 +160,7 @@ namespace drarira.game_object
                 if (!bossTalk())
                 {
                     ShootingInfo.bossTalkingFlag = false;
-                    info.bounding.div = 2;
+                    info.bounding.div = Bounding.BOX;
                     info.count = 0;
                 }
                 else

@@ -8,6 +8,7 @@ using drarira.game_object.mover;
 using drarira.util;
 using drarira.game_object.mover.d2;
 using drarira.manager;
+using drarira.bounding;
 
 namespace drarira.game_object
 {
@@ -50,7 +51,7 @@ namespace drarira.game_object
                     if (!bossTalk())
                     {
                         ShootingInfo.bossTalkingFlag = false;
-                        info.bounding.div = 2;
+                        info.bounding.div = Bounding.BOX;
                         info.count = 0;
                     }
                     else

@@ -11,6 +11,7 @@ using drarira.game_object.mover.d2;
 using drarira.effect;
 using drarira.game_object.mover;
 using drarira.manager;
+using drarira.bounding;
 
 namespace drarira.game_object {
     /// <summary>
@@ -42,7 +43,7 @@ namespace drarira.game_object {
                     return false;
                 } else if( !bossTalk() ) {
                     ShootingInfo.bossTalkingFlag = false;
-                    info.bounding.div = 2;
+                    info.bounding.div = Bounding.BOX;
                     info.count = 0;
                 } else {
                     return false;
@@ -111,9 +112,9 @@ namespace drarira.game_object {
                             info.image.alpha( (byte)(255 - 7 * (info.count - 10 )));
                         }
                         if( info.count >= 45 && info.count <= 55 ) {
-                            // While the boss is invisible, div = 0 is set, which the code pairs
-                            // with alpha 0 before the move. It is set back to 2 only at count 91.
-                            info.bounding.div = 0;
+                            // While the boss is invisible, Bounding.NONE is set, which the code pairs
+                            // with alpha 0 before the move. It is set back to Bounding.BOX only at count 91.
+                            info.bounding.div = Bounding.NONE;
                             info.image.alpha( 0 );
                         }
                         
@@ -167,7 +168,7 @@ namespace drarira.game_object {
                         // 遷移
                         if( info.count == 91 ) {
                             // Collision is restored only once the boss is fully visible again.
-                            info.bounding.div = 2;
+                            info.bounding.div = Bounding.BOX;
                             if( info.iVal[ 4 ] == 11 ) {
                                 info.iVal[ 4 ] = 0;
                             } else {
@@ -289,7 +290,7 @@ namespace drarira.game_object {
                             info.image.alpha( (byte)(255 - 7 * ( info.count - 10 )) );
                         }
                         if( info.count >= 45 && info.count <= 55 ) {
-                            info.bounding.div = 0;
+                            info.bounding.div = Bounding.NONE;
                             info.image.alpha( 0 );
                         }
 
@@ -315,7 +316,7 @@ namespace drarira.game_object {
                         
                         // 遷移
                         if( info.count == 91 ) {
-                            info.bounding.div = 2;
+                            info.bounding.div = Bounding.BOX;
                             info.iVal[ 4 ]++;
                             info.count = 0;
                             // iVal[9] pads the length of the clone step past count 80. It starts
@@ -495,7 +496,7 @@ namespace drarira.game_object {
                             info.image.alpha( (byte)(255 - 7 * ( info.count - 10 )) );
                         }
                         if( info.count >= 45 && info.count <= 55 ) {
-                            info.bounding.div = 0;
+                            info.bounding.div = Bounding.NONE;
                             info.image.alpha( 0 );
                         }
 
@@ -521,7 +522,7 @@ namespace drarira.game_object {
                         
                         // 遷移
                         if( info.count == 91 ) {
-                            info.bounding.div = 2;
+                            info.bounding.div = Bounding.BOX;
                             info.iVal[ 4 ]++;
                             info.count = 0;
                             // This resets the burst base angle in fVal[0], which each cycle
@@ -630,7 +631,7 @@ namespace drarira.game_object {
                 info.iVal[ 9 ] = 0;
                 info.count = 0;
                 info.image.alpha( 255 );
-                info.bounding.div = 2;
+                info.bounding.div = Bounding.BOX;
                 ParticleEffect.setParticle( GameImageSourceMap.master.get( "masterParticleBlood" ).image, 255, 200, 200, GameManager.x + info.pos.X, GameManager.y + info.pos.Y, 270, 360, 100, 20, 1, 0.1f, 10, 3, 30, 1, 1 );
                 SoundManager.playSE("zako_death", true);
                 return false;

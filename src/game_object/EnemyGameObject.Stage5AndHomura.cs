@@ -10,6 +10,7 @@ using drarira.game_object.image;
 using drarira.shooting_info;
 using drarira.sound;
 using drarira.effect;
+using drarira.bounding;
 
 namespace drarira.game_object
 {
@@ -404,7 +405,7 @@ namespace drarira.game_object
                 ShootingInfo.bossTalkingFlag = false;
                 // Set only once the talk ends, so the hit box is changed only for the fighting
                 // part.
-                info.bounding.div = 2;
+                info.bounding.div = Bounding.BOX;
                 info.count = 0;
             }
 

@@ -11,6 +11,7 @@ using drarira.sound;
 using drarira.input;
 using drarira.game_object.danmaku;
 using drarira.effect;
+using drarira.bounding;
 
 
 namespace drarira.game_object {
@@ -113,19 +114,19 @@ namespace drarira.game_object {
 			}
 
 			if (imageId == "zakoFire") {
-				info.bounding.div = 2;
+				info.bounding.div = Bounding.BOX;
 				info.bounding.w = 40;
 				info.bounding.h = 40;
 			} else if (info.imageId == "zakoSoldier") {
-				info.bounding.div = 2;
+				info.bounding.div = Bounding.BOX;
 				info.bounding.w = 40;
 				info.bounding.h = 40;
 			} else if ((info.imageId == "zakoGolem") || (info.imageId == "zakoGolemBlack")) {
-				info.bounding.div = 2;
+				info.bounding.div = Bounding.BOX;
 				info.bounding.w = 40;
 				info.bounding.h = 40;
 			} else if ((info.imageId == "zakoOsa") || (info.imageId == "zakoOsaBlack")) {
-				info.bounding.div = 2;
+				info.bounding.div = Bounding.BOX;
 				info.bounding.w = 40;
 				info.bounding.h = 40;
 			}
@@ -161,7 +162,7 @@ namespace drarira.game_object {
 				info.hp = 800;
 				info.score = 5000;
 				info.elementPow = 5;
-				info.bounding.div = 0;
+				info.bounding.div = Bounding.NONE;
 				info.bounding.w = 35;
 				info.bounding.h = 80;
 				info.danmakuActionFirst = true;
@@ -191,7 +192,7 @@ namespace drarira.game_object {
 				info.hp = 4000;
 				info.score = 5000;
 				info.elementPow = 5;
-				info.bounding.div = 0;
+				info.bounding.div = Bounding.NONE;
 				info.bounding.w = 49;
 				info.bounding.h = 80;
 				info.danmakuActionFirst = true;
@@ -216,7 +217,7 @@ namespace drarira.game_object {
 				info.hp = 4000;
 				info.score = 5000;
 				info.elementPow = 5;
-				info.bounding.div = 0;
+				info.bounding.div = Bounding.NONE;
 				info.bounding.w = 73;
 				info.bounding.h = 77;
 				info.danmakuActionFirst = true;
@@ -241,7 +242,7 @@ namespace drarira.game_object {
 				info.hp = 4000;
 				info.score = 5000;
 				info.elementPow = 5;
-				info.bounding.div = 0;
+				info.bounding.div = Bounding.NONE;
 				info.bounding.w = 56;
 				info.bounding.h = 74;
 				info.danmakuActionFirst = true;
@@ -267,7 +268,7 @@ namespace drarira.game_object {
 				info.hp = 5000;
 				info.score = 5000;
 				info.elementPow = 5;
-				info.bounding.div = 0;
+				info.bounding.div = Bounding.NONE;
 				info.bounding.w = 56;
 				info.bounding.h = 74;
 				info.danmakuActionFirst = true;
