@@ -54,7 +54,7 @@ namespace drarira.game_object
                 ShootingInfo.bossHpStock--;
                 ShootingInfo.bossTime = 3600;
                 ShootingInfo.bossMaxHp = info.hp;
-                // This clears the repeat flag that the stock-1 pattern in mai uses, so the new
+                // This clears the repeat flag that the stock-1 pattern in homura uses, so the new
                 // phase starts from its first pass.
                 info.iVal[4] = 0;
 
@@ -65,7 +65,7 @@ namespace drarira.game_object
                 // The old mover is disposed before it is replaced. The boss then walks to
                 // (240,180) at speed 1, over a distance measured from where it stands now.
                 info.moverInfo = Util.setMoverInfo(BasicMover.create(Util.toDegrees(info.pos.X, info.pos.Y, 240, 180), 1f, 0f, 0f, 2, Util.length(info.pos.X, info.pos.Y, 240, 180)), info);
-                // While movingFlag is set, mai holds the next pattern until the boss arrives.
+                // While movingFlag is set, homura holds the next pattern until the boss arrives.
                 info.movingFlag = true;
                 return false;
             }

@@ -480,7 +480,7 @@ namespace drarira.game_object
                             info.count = 0;
                         }
                     }
-                    else if (info.iVal[4] == 4 || info.iVal[4] == 6 || info.iVal[4] == 8 || info.iVal[4] == 8 || info.iVal[4] == 10)
+                    else if (info.iVal[4] == 4 || info.iVal[4] == 6 || info.iVal[4] == 8 || info.iVal[4] == 10)
                     {
                         // Each of these sub-phases picks one of four burst types on frame 1 and
                         // keeps that choice in iVal[5] until it advances.

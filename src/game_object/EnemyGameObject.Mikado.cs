@@ -176,7 +176,7 @@ namespace drarira.game_object {
                             }
                             info.count = 0;
                         }
-                    } else if( info.iVal[ 4 ] == 2 || info.iVal[ 4 ] == 4 || info.iVal[ 4 ] == 6 || info.iVal[ 4 ] == 8 || info.iVal[ 4 ] == 8 || info.iVal[ 4 ] == 10 ) {
+                    } else if( info.iVal[ 4 ] == 2 || info.iVal[ 4 ] == 4 || info.iVal[ 4 ] == 6 || info.iVal[ 4 ] == 8 || info.iVal[ 4 ] == 10 ) {
                         //
                         // 攻撃
                         //

@@ -360,7 +360,7 @@ namespace drarira.game_object {
 					// fVal slots are read by position for each pattern. fVal[4] is treated as a
 					// boolean, where any nonzero value means true.
 					info.danmakuInfo = DanmakuNWay.create(info, (int)info.fVal[0], info.fVal[1], info.fVal[2], info.fVal[3],
-						info.fVal[4] == 0 ? false : true, info.bulletWait, info.bulletCount, info.bulletS, info.bulletA, info.bulletLimit,
+						info.fVal[4] != 0, info.bulletWait, info.bulletCount, info.bulletS, info.bulletA, info.bulletLimit,
 						info.bulletDiv, info.bulletColorR, info.bulletColorG, info.bulletColorB);
 					info.danmakuFlag = true;
 				} else if (info.danmakuDiv == "playerTarget") {
@@ -384,7 +384,7 @@ namespace drarira.game_object {
 					info.danmakuFinal = new GameObjectInfo.DanmakuFinal(uzumakiFinal);
 				} else if (info.danmakuDiv == "randomBaramaki") {
 					info.danmakuInfo = DanmakuRandomBaramaki.create(info, info.fVal[0], info.fVal[1], info.fVal[2], (int)info.fVal[3],
-						info.fVal[4] == 0 ? false : true, info.bulletWait, info.bulletCount, (int)info.fVal[5], (int)info.fVal[6],
+						info.fVal[4] != 0, info.bulletWait, info.bulletCount, (int)info.fVal[5], (int)info.fVal[6],
 						info.bulletS, info.bulletA, info.bulletLimit,
 						info.bulletDiv, info.bulletColorR, info.bulletColorG, info.bulletColorB);
 					info.danmakuFlag = true;
